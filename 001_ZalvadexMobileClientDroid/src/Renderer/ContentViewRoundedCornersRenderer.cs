@@ -1,0 +1,40 @@
+using Zalvadex.Mobile.Client.View.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.OS;
+using Android.Graphics;
+using Android.Support.V7.Widget;
+using XamEffects.Droid;
+using Android.Util;
+using Android.Graphics.Drawables;
+using Zalvadex.Mobile.Control.View;
+
+[assembly: ExportRenderer(typeof(ContentView), typeof(Zalvadex.Mobile.Client.Droid.Renderer.ContentViewRoundedCornersRenderer))]
+namespace Zalvadex.Mobile.Client.Droid.Renderer
+{
+	/// <summary>
+	/// Registered for every ContentView. The cast returns null for one that is not a
+	/// ContentViewRoundedCorners, and reading CornerRadius then throws.
+	/// </summary>
+	public class ContentViewRoundedCornersRenderer : VisualElementRenderer<ContentView>
+    {
+		protected override void OnElementChanged(ElementChangedEventArgs<ContentView> e)
+        {
+			base.OnElementChanged(e);
+
+            var newView = e.NewElement;
+
+            var drawable = new GradientDrawable();
+            drawable.SetColor((int)newView.BackgroundColor.ToAndroid());
+            drawable.SetCornerRadius((float)(newView as ContentViewRoundedCorners).CornerRadius);
+
+            // Replacing the background draws the element's colour with rounded corners.
+            Background = drawable;
+        }
+	}
+}

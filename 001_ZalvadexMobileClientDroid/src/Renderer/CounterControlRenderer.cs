@@ -1,0 +1,30 @@
+using Zalvadex.Mobile.Client.View.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.OS;
+using Android.Graphics;
+using Android.Support.V7.Widget;
+using XamEffects.Droid;
+using Android.Util;
+using Android.Graphics.Drawables;
+
+[assembly: ExportRenderer(typeof(CounterControl), typeof(Zalvadex.Mobile.Client.Droid.Renderer.CounterControlRenderer))]
+namespace Zalvadex.Mobile.Client.Droid.Renderer
+{
+	public class CounterControlRenderer : FrameRenderer
+    {
+		protected override void OnElementChanged(ElementChangedEventArgs<Frame> e)
+		{
+			base.OnElementChanged(e);
+
+            var item = Element as CounterControl;
+            // Before API 21 (Lollipop), the control is told to apply its label fix.
+            item.SetLabelFix((int)Build.VERSION.SdkInt < 21);           
+		}
+	}
+}

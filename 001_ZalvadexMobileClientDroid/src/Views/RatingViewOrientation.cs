@@ -1,0 +1,10 @@
+namespace Zalvadex.Mobile.Client.Droid.Views
+{
+    /// <summary>
+    /// Only horizontal layout is defined.
+    /// </summary>
+    public enum RatingViewOrientation
+    {
+        Horizontal
+    }
+}

@@ -1,0 +1,13 @@
+namespace Zalvadex.Mobile.Contract.Dto
+{
+    /// <summary>
+    /// Метод оплаты по заказу исполнителю
+    /// </summary>
+    public enum PaymentMethod : byte
+    {
+        //Оплата без наличных
+        Сashless = 1,
+        //Оплата наличными
+        Cash = 2
+    }
+}
