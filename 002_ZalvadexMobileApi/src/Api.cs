@@ -9,9 +9,9 @@ namespace Zalvadex.Mobile.Api
     {
         /// <summary>
         /// Every relative request path below resolves against this base, and the Hawk header is
-        /// signed over the host and resource derived from it.
+        /// signed over the host and resource derived from it. ZALVADEX_API_URI, when set, replaces it.
         /// </summary>
-        public static readonly Uri API_BASE_URI = new Uri("https://api.orders.example/");
+        public static readonly Uri API_BASE_URI = new Uri(Environment.GetEnvironmentVariable("ZALVADEX_API_URI") ?? "https://api.orders.example/");
 
         public static HttpClient Client()
         {

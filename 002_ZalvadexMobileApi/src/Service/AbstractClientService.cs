@@ -78,7 +78,7 @@ namespace Zalvadex.Mobile.Api.Service
         }
 
         /// <summary>
-        /// Bypasses InvokeWithErrorHandler: any code other than NoErrors throws with the server's
+        /// Bypasses InvokeWithErrorHandler: any code other than Successful throws with the server's
         /// message, and the HTTP status is not checked.
         /// </summary>
         public async Task<Identity> Registration(string number)
@@ -94,7 +94,7 @@ namespace Zalvadex.Mobile.Api.Service
                         // A body that deserializes to null makes the Code check below throw a
                         // NullReferenceException.
                         var response = JsonConvert.DeserializeObject<AddCustomerResponse>(await responseMessage.Content.ReadAsStringAsync());
-                        if (response.Code != ResponseCode.NoErrors)
+                        if (response.Code != ResponseCode.Successful)
                         {
                             throw new Exception(response.ErrorMessage);
                         }
@@ -119,7 +119,7 @@ namespace Zalvadex.Mobile.Api.Service
                 using (var responseMessage = await client.SendAsync(requestMessage))
                 {
                     var response = JsonConvert.DeserializeObject<ActivateAccountResponse>(await responseMessage.Content.ReadAsStringAsync());
-                    if (response.Code != ResponseCode.NoErrors)
+                    if (response.Code != ResponseCode.Successful)
                     {
                         throw new Exception(response.ErrorMessage);
                     }

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Zalvadex.Mobile.Contract.Validation;
 
 namespace Zalvadex.Mobile.Contract.Dto
 {

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Zalvadex.Mobile.Contract.Serializer;
 
 namespace Zalvadex.Mobile.Contract.Dto
 {

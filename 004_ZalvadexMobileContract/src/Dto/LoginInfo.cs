@@ -1,4 +1,3 @@
-using Zalvadex.Mobile.Contract.Validation;
 
 namespace Zalvadex.Mobile.Contract.Dto
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Zalvadex.Mobile.Contract.Dto;
-using Zalvadex.Mobile.Contract.Assertion;
 using Zalvadex.Mobile.Contract.Behavior;
 using System;
 using Newtonsoft.Json;

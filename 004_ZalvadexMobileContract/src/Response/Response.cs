@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Zalvadex.Mobile.Contract.Behavior;
-using Zalvadex.Mobile.Contract.Serializer;
 
 namespace Zalvadex.Mobile.Contract.Response
 {
