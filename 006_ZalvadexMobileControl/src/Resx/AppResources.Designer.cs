@@ -1,0 +1,72 @@
+using System.Globalization;
+using System.Reflection;
+using System.Resources;
+
+namespace Zalvadex.Mobile.Control.Resx
+{
+    /// <summary>
+    /// Strongly typed access to AppResources.resx (the app's texts, in Russian).
+    /// </summary>
+    public class AppResources
+    {
+        private static ResourceManager resourceManager;
+
+        public static ResourceManager ResourceManager =>
+            resourceManager ?? (resourceManager = new ResourceManager("Zalvadex.Mobile.Control.Resx.AppResources", typeof(AppResources).GetTypeInfo().Assembly));
+
+        public static CultureInfo Culture { get; set; }
+
+        public static string ActivationFailed => ResourceManager.GetString("ActivationFailed", Culture);
+        public static string BathsPluralGenitive => ResourceManager.GetString("BathsPluralGenitive", Culture);
+        public static string BathsSingleGenitive => ResourceManager.GetString("BathsSingleGenitive", Culture);
+        public static string City => ResourceManager.GetString("City", Culture);
+        public static string DefaultQuery => ResourceManager.GetString("DefaultQuery", Culture);
+        public static string Entrance => ResourceManager.GetString("Entrance", Culture);
+        public static string FAQ => ResourceManager.GetString("FAQ", Culture);
+        public static string FavoriteCleaners => ResourceManager.GetString("FavoriteCleaners", Culture);
+        public static string FirstName => ResourceManager.GetString("FirstName", Culture);
+        public static string Flat => ResourceManager.GetString("Flat", Culture);
+        public static string FlatCleaning => ResourceManager.GetString("FlatCleaning", Culture);
+        public static string Floor => ResourceManager.GetString("Floor", Culture);
+        public static string HourLabelPlural => ResourceManager.GetString("HourLabelPlural", Culture);
+        public static string HourLabelSingle => ResourceManager.GetString("HourLabelSingle", Culture);
+        public static string House => ResourceManager.GetString("House", Culture);
+        public static string Housing => ResourceManager.GetString("Housing", Culture);
+        public static string IncorrectLoginOrPassword => ResourceManager.GetString("IncorrectLoginOrPassword", Culture);
+        public static string InternetConnectionButton => ResourceManager.GetString("InternetConnectionButton", Culture);
+        public static string InternetConnectionError => ResourceManager.GetString("InternetConnectionError", Culture);
+        public static string InvalidPhoneNumberMessage => ResourceManager.GetString("InvalidPhoneNumberMessage", Culture);
+        public static string LastName => ResourceManager.GetString("LastName", Culture);
+        public static string Loading => ResourceManager.GetString("Loading", Culture);
+        public static string MakeOrderButton => ResourceManager.GetString("MakeOrderButton", Culture);
+        public static string MyOrders => ResourceManager.GetString("MyOrders", Culture);
+        public static string NextButton => ResourceManager.GetString("NextButton", Culture);
+        public static string NotificationTaskCanceled => ResourceManager.GetString("NotificationTaskCanceled", Culture);
+        public static string NotificationTaskCreated => ResourceManager.GetString("NotificationTaskCreated", Culture);
+        public static string NotificationTaskUpdated => ResourceManager.GetString("NotificationTaskUpdated", Culture);
+        public static string OncePer2Week => ResourceManager.GetString("OncePer2Week", Culture);
+        public static string OncePerMonth => ResourceManager.GetString("OncePerMonth", Culture);
+        public static string OncePerWeek => ResourceManager.GetString("OncePerWeek", Culture);
+        public static string One => ResourceManager.GetString("One", Culture);
+        public static string OrderInfoSectionName => ResourceManager.GetString("OrderInfoSectionName", Culture);
+        public static string Password => ResourceManager.GetString("Password", Culture);
+        public static string PersonalArea => ResourceManager.GetString("PersonalArea", Culture);
+        public static string PhoneNumberPlaceholder => ResourceManager.GetString("PhoneNumberPlaceholder", Culture);
+        public static string RepeateEvery2Weeks => ResourceManager.GetString("RepeateEvery2Weeks", Culture);
+        public static string RepeateEveryMonth => ResourceManager.GetString("RepeateEveryMonth", Culture);
+        public static string RepeateEveryWeek => ResourceManager.GetString("RepeateEveryWeek", Culture);
+        public static string RepeateOnce => ResourceManager.GetString("RepeateOnce", Culture);
+        public static string RepeateOnceFeminitive => ResourceManager.GetString("RepeateOnceFeminitive", Culture);
+        public static string RoomsPluralGenitive => ResourceManager.GetString("RoomsPluralGenitive", Culture);
+        public static string RoomsSingleGenitive => ResourceManager.GetString("RoomsSingleGenitive", Culture);
+        public static string SaveToProfile => ResourceManager.GetString("SaveToProfile", Culture);
+        public static string SelectDateMessage => ResourceManager.GetString("SelectDateMessage", Culture);
+        public static string Street => ResourceManager.GetString("Street", Culture);
+        public static string TermsOfUseHtml => ResourceManager.GetString("TermsOfUseHtml", Culture);
+        public static string ToEnter => ResourceManager.GetString("ToEnter", Culture);
+        public static string VacuumCleanerSwitch => ResourceManager.GetString("VacuumCleanerSwitch", Culture);
+        public static string YourOrderSectionName => ResourceManager.GetString("YourOrderSectionName", Culture);
+        public static string YourOrderSend => ResourceManager.GetString("YourOrderSend", Culture);
+        public static string YourPromoCode => ResourceManager.GetString("YourPromoCode", Culture);
+    }
+}
