@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Zalvadex.Mobile.Client.Api.Service;
 using Zalvadex.Mobile.Client.Services;
 using Zalvadex.Mobile.Client.ViewModel;
@@ -43,8 +43,8 @@ namespace Zalvadex.Mobile.Client
 
         public IClientServiceApi ClientServiceApi
         {
-            // ClientServiceApi is not registered in this constructor, so this getter relies on a
-            // registration made somewhere else before the first read.
+            // ClientServiceApi is not registered in this constructor: ClientApp registers it
+            // before it creates this locator.
             get { return ServiceLocator.Current.GetInstance<ClientServiceApi>(); }
         }
 

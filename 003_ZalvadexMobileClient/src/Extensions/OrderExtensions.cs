@@ -20,11 +20,11 @@ namespace Zalvadex.Mobile.Client.Extensions
 				CustomerGuid = vm.UserAddress.Profile.Guid,
 				Comment = $"{(vm.VacuumCleaner ? Constants.VacuumCleaner : string.Empty)}{vm.Comment}",
 				StartTimeUnixMs = (long)vm.TimeSlots.SelectedTimeSlot.Time.ToUniversalTime().Subtract(new DateTime(1970, 1, 1)).TotalMilliseconds,
-				Status = OrderStatus.New,
+				Status = OrderStatus.Pending,
 				Periodicity = vm.MainService.RepeateEvery,
 				Source =
-				string.IsNullOrEmpty(vm.Guid) ? SourceType.Client : vm.Source,
-				OrderAddress = vm.UserAddress,
+				string.IsNullOrEmpty(vm.Guid) ? SourceType.Mobile : vm.Source,
+				OrderAddress = (AddressInfo)vm.UserAddress,
 				ContactPersonFName = vm.UserAddress.FirstName.Value,
 				ContactPersonLName = vm.UserAddress.LastName.Value,
 				ContactPersonPhone = vm.UserAddress.Profile.Phone,
@@ -130,7 +130,7 @@ namespace Zalvadex.Mobile.Client.Extensions
 			{
 				total +=
 					order.ExtraServicesDictionary
-						.Where(s => s.Alias != Constants.LanterioAddKeysAlias)
+						.Where(s => s.Alias != Constants.VbrAddKeysAlias)
 						.Sum(
 							x =>
 								OrderCalculator.RoundDouble(x.MinTime*x.Count))

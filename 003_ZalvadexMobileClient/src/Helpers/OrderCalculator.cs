@@ -17,11 +17,11 @@ namespace Zalvadex.Mobile.Client.Helpers
 		{
 			switch (repeateEvery)
 			{
-				case RepeateEvery.Week:
+				case RepeateEvery.EveryWeek:
 					return price * (1 - discount - 0.15m);
-				case RepeateEvery.TwoWeeks:
+				case RepeateEvery.Every2Weeks:
 					return price * (1 - discount - 0.06m);
-				case RepeateEvery.Month:
+				case RepeateEvery.EveryMonth:
 					return price*(1 - discount - 0.03m);
 				default:
 					return price*(1 - discount);
@@ -45,7 +45,7 @@ namespace Zalvadex.Mobile.Client.Helpers
 				result = (Math.Floor(value) + 1)/2;
 			else
 			{
-				result = (int) value/2;
+				result = value/2;
 			}
 			return result;
 		}
@@ -62,7 +62,7 @@ namespace Zalvadex.Mobile.Client.Helpers
 
 			if (promocode != null)
 			{
-				if (promocode.TypeId == PromocodeType.AbsoluteDiscount)
+				if (promocode.TypeId == PromocodeType.Fixed)
 				{
 					absoluteDiscount = promocode?.Value ?? 0.0M;
 				}
@@ -75,7 +75,7 @@ namespace Zalvadex.Mobile.Client.Helpers
 
 			// An absolute promo code applies only to the base-price service, and is taken off once
 			// after rounding. Other services ignore it.
-			if (service.Alias == Constants.LanterioBasePriseAlias)
+			if (service.Alias == Constants.VbrBasePriseAlias)
 			{
 				price = RoundDouble(Discount(service.HourlyRate, discount, repeateEvery)) - absoluteDiscount;
 			}

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace Zalvadex.Mobile.Client.View
 {
-    public partial class CounterControl : ContentView
+    public partial class CounterControl : Frame
     {
         public static readonly BindableProperty CounterTextProperty = BindableProperty.Create("CounterText",
             typeof (string), typeof (CounterControl), "", BindingMode.OneWay, propertyChanged: CounterTextChanged);
@@ -42,6 +42,7 @@ namespace Zalvadex.Mobile.Client.View
 
         protected Button _decButton;
         protected Button _incButton;
+        private Label _label;
 
         public CounterControl()
         {
@@ -73,6 +74,7 @@ namespace Zalvadex.Mobile.Client.View
             // Binds to CounterTextValue on whatever BindingContext the control has, which normally
             // means the CounterControlModel set in CounterTextChanged.
             label.SetBinding(Label.TextProperty, "CounterTextValue");
+            _label = label;
 
             // The grey background showing through the 1-unit padding draws a thin border around
             // the white inner box.
@@ -126,6 +128,15 @@ namespace Zalvadex.Mobile.Client.View
         public Button GetDecrementButton()
         {
             return _decButton;
+        }
+
+        /// <summary>
+        /// The Android renderer passes true before API 21 (Lollipop); the fix aligns the text to the
+        /// top of the box.
+        /// </summary>
+        public void SetLabelFix(bool fix)
+        {
+            _label.VerticalTextAlignment = fix ? TextAlignment.Start : TextAlignment.Center;
         }
     }
 }

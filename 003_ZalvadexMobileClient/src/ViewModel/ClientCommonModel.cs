@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Zalvadex.Mobile.Client.Api.Service;
-using Zalvadex.Mobile.Client.Controller;
 using Zalvadex.Mobile.Contract;
 using Zalvadex.Mobile.Contract.Dto;
 using Zalvadex.Mobile.Utils;
@@ -260,26 +259,26 @@ namespace Zalvadex.Mobile.Client.ViewModel
             // Add VisitPrice
             if (BaseService != null)
             {
-                cleaningPrice += RoundDouble(Discount(BaseService.HourlyRate));
-                cleaningDuration += RoundDouble(BaseService.MinTime);
+                cleaningPrice += RoundDouble(Discount((double)BaseService.HourlyRate));
+                cleaningDuration += RoundDouble((double)BaseService.MinTime);
             }
             //Add Rooms Cost 
             if (RoomsService != null)
             {
-                cleaningPrice += RoundDouble(Discount(RoomsService.HourlyRate)) * rooms;
-                cleaningDuration += RoundDouble(RoomsService.MinTime) * rooms;
+                cleaningPrice += RoundDouble(Discount((double)RoomsService.HourlyRate)) * rooms;
+                cleaningDuration += RoundDouble((double)RoomsService.MinTime) * rooms;
             }
             // Add Baths
             if (BathsService != null)
             {
-                cleaningPrice += RoundDouble(Discount(BathsService.HourlyRate)) * baths;
-                cleaningDuration += RoundDouble(BathsService.MinTime) * baths;
+                cleaningPrice += RoundDouble(Discount((double)BathsService.HourlyRate)) * baths;
+                cleaningDuration += RoundDouble((double)BathsService.MinTime) * baths;
             }
             //Add Add Services
             foreach (var service in ClientApp.Locator.ExtraServices.ExtraServicesDictionary)
             {
-                cleaningPrice += RoundDouble(Discount(service.Key.HourlyRate)) * service.Value;
-                cleaningDuration += RoundDouble(service.Key.MinTime) * service.Value;
+                cleaningPrice += RoundDouble(Discount((double)service.Key.HourlyRate)) * service.Value;
+                cleaningDuration += RoundDouble((double)service.Key.MinTime) * service.Value;
             }
             // Assigned once at the end, so bindings see a single change rather than the partial
             // sums.
@@ -304,11 +303,11 @@ namespace Zalvadex.Mobile.Client.ViewModel
         {
             switch (this.Order.RepeateEvery)
             {
-                case RepeateEvery.Weekly:
+                case RepeateEvery.EveryWeek:
                     return price * 0.91;
-                case RepeateEvery.BiWeekly:
+                case RepeateEvery.Every2Weeks:
                     return price * 0.94;
-                case RepeateEvery.Monthly:
+                case RepeateEvery.EveryMonth:
                     return price * 0.97;
                 default: return price;
             }

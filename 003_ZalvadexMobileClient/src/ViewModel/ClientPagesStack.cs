@@ -16,7 +16,7 @@ namespace Zalvadex.Mobile.Client.ViewModel
 
         public ClientPagesStack()
         {
-            this._PagesStack.Push(typeof(MainPage));
+            this._PagesStack.Push(typeof(View.Order.MainPage));
         }
 
         public event EventHandler<CreatePageEventArgs> CreatePage = (s, a) => { };

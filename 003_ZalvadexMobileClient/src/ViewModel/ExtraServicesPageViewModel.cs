@@ -139,8 +139,8 @@ namespace Zalvadex.Mobile.Client.ViewModel
 
         private void AddPriceAndDuration(int count, ServiceInfo service)
         {
-            Common.AddPrice(count, service.HourlyRate);
-            Common.AddDuration(count, service.MinTime);
+            Common.AddPrice(count, (double)service.HourlyRate);
+            Common.AddDuration(count, (double)service.MinTime);
             RaisePropertyChanged("CleaningDuration");
             RaisePropertyChanged("CleaningPrice");
         }

@@ -53,7 +53,7 @@ namespace Zalvadex.Mobile.Client.ViewModel
 
             // Success needs a response, a Success code and a private key in the account; any one
             // missing counts as failure.
-            if (result != null && result.Code == ResponseCode.Success &&
+            if (result != null && result.Code == ResponseCode.Successful &&
                 result.Result.Account.PrivateKey != null)
             {
                 ErrorMessage = null;

@@ -68,5 +68,10 @@ namespace Zalvadex.Mobile.Control.Resx
         public static string YourOrderSectionName => ResourceManager.GetString("YourOrderSectionName", Culture);
         public static string YourOrderSend => ResourceManager.GetString("YourOrderSend", Culture);
         public static string YourPromoCode => ResourceManager.GetString("YourPromoCode", Culture);
+        public static string CancelOrder => ResourceManager.GetString("CancelOrder", Culture);
+        public static string CancelOrderQuestion => ResourceManager.GetString("CancelOrderQuestion", Culture);
+        public static string Yes => ResourceManager.GetString("Yes", Culture);
+        public static string No => ResourceManager.GetString("No", Culture);
+        public static string Currency => ResourceManager.GetString("Currency", Culture);
     }
 }

@@ -7,7 +7,6 @@ using Plugin.Settings.Abstractions;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using Zalvadex.Mobile.Contract.Response;
-using Zalvadex.Mobile.Contract.Request;
 using Zalvadex.Mobile.Client.Messages;
 
 namespace Zalvadex.Mobile.Client.Api.Service
@@ -44,7 +43,7 @@ namespace Zalvadex.Mobile.Client.Api.Service
 
                 result = response;
 
-                if (result?.Code == ResponseCode.Ok)
+                if (result?.Code == ResponseCode.Successful)
                 {
 
                     var userIdentity = result.Result;
@@ -113,9 +112,9 @@ namespace Zalvadex.Mobile.Client.Api.Service
             }
             catch (Exception exp)
             {
-                // Only a failure wrapping a WebException raises ConnectFailure. Other errors
-                // return default with no notification.
-                if (exp.InnerException is System.Net.WebException)
+                // Only a failure wrapping a SocketException (the connection could not be made)
+                // raises ConnectFailure. Other errors return default with no notification.
+                if (exp.InnerException is System.Net.Sockets.SocketException)
                 {
                     MessagingCenter.Send(Application.Current, GlobalMessages.ConnectFailure);
                 }

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Zalvadex.Mobile.Contract.Request;
 using Zalvadex.Mobile.Contract.Response;
 using Zalvadex.Mobile.Contract.Dto;
 using System.Collections.Generic;

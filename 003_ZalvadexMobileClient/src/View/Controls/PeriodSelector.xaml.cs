@@ -173,10 +173,10 @@ namespace Zalvadex.Mobile.Client.View.Controls
         /// </summary>
         public void OnSelectedChanged()
         {
-            OnceSelected = Selected.HasValue ? Selected.Value == RepeateEvery.RepeateOnce : false;
-            Every2WeeksSelected = Selected.HasValue ? Selected.Value == RepeateEvery.RepeateEvery2W : false;
-            EveryWeekSelected = Selected.HasValue ? Selected.Value == RepeateEvery.RepeateEveryWeek : false;
-            EveryMonthSelected = Selected.HasValue ? Selected.Value == RepeateEvery.RepeateEveryMoth : false;
+            OnceSelected = Selected.HasValue ? Selected.Value == RepeateEvery.Once : false;
+            Every2WeeksSelected = Selected.HasValue ? Selected.Value == RepeateEvery.Every2Weeks : false;
+            EveryWeekSelected = Selected.HasValue ? Selected.Value == RepeateEvery.EveryWeek : false;
+            EveryMonthSelected = Selected.HasValue ? Selected.Value == RepeateEvery.EveryMonth : false;
         }
 
         void Selection(object parameter)

@@ -18,7 +18,7 @@ namespace Zalvadex.Mobile.Client.View.Controls
             defaultValue: default(ICommand),
             defaultBindingMode: BindingMode.OneWay,
             validateValue: null,
-            propertyChanged: (bindable, oldValue, newValue) => (((SelectableButton)bindable).SelectionCommand = (ICommand)newValue));
+            propertyChanged: (bindable, oldValue, newValue) => ((SelectableButton)bindable).SelectionCommand = (ICommand)newValue);
 
 
         private ICommand _SelectionCommand;
@@ -44,7 +44,7 @@ namespace Zalvadex.Mobile.Client.View.Controls
             defaultValue: default(Object),
             defaultBindingMode: BindingMode.OneWay,
             validateValue: null,
-            propertyChanged: (bindable, oldValue, newValue) => (((SelectableButton)bindable).Value = newValue));
+            propertyChanged: (bindable, oldValue, newValue) => ((SelectableButton)bindable).Value = newValue);
 
 
         private Object _Value;
@@ -69,7 +69,7 @@ namespace Zalvadex.Mobile.Client.View.Controls
             defaultValue: default(Object),
             defaultBindingMode: BindingMode.OneWay,
             validateValue: null,
-            propertyChanged: (bindable, oldValue, newValue) => (((SelectableButton)bindable).ValueToCheck = newValue));
+            propertyChanged: (bindable, oldValue, newValue) => ((SelectableButton)bindable).ValueToCheck = newValue);
 
 
         private Object _ValueToCheck;
@@ -97,7 +97,7 @@ namespace Zalvadex.Mobile.Client.View.Controls
             defaultValue: default(string),
             defaultBindingMode: BindingMode.OneWay,
             validateValue: null,
-            propertyChanged: (bindable, oldValue, newValue) => (((SelectableButton)bindable).Label = ((string)newValue??string.Empty).Trim()));
+            propertyChanged: (bindable, oldValue, newValue) => ((SelectableButton)bindable).Label = ((string)newValue??string.Empty).Trim());
 
 
         private string _Label;

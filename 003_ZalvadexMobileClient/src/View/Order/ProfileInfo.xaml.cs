@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using Zalvadex.Mobile.Client.Localization;
 using Zalvadex.Mobile.Control.Converter;
 using Zalvadex.Mobile.Control.MarkupExtension;
 using Zalvadex.Mobile.Control.View;

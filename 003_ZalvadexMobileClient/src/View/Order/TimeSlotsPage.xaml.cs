@@ -1,10 +1,7 @@
 using System.Windows.Input;
 using Zalvadex.Mobile.Control.View;
-using Zalvadex.Mobile.Control.Extension;
 using Zalvadex.Mobile.Control.Converter;
-using Zalvadex.Mobile.Client.Localization;
 using Zalvadex.Mobile.Client.View.Controls;
-using Zalvadex.Mobile.Contract.Data.Model;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,10 +1,9 @@
 using System;
 using System.Linq;
-using GalaSoft.MvvmLight.Ioc;
+using System.Windows.Input;
 using Rg.Plugins.Popup.Services;
 using Zalvadex.Mobile.Client.View.Controls;
 using Zalvadex.Mobile.Client.ViewModel;
-using Zalvadex.Mobile.Client.ViewModel.Base;
 using Zalvadex.Mobile.Client.ViewModel.Converters;
 using Zalvadex.Mobile.Control.Converter;
 using Zalvadex.Mobile.Control.MarkupExtension;
@@ -19,12 +18,14 @@ namespace Zalvadex.Mobile.Client.View.Order
         #region Private fields
 
         private bool _isOrderSelectedPageAppearing;
+        private Zalvadex.Mobile.Control.View.NoBorderEntry CheckCodePromoEntry;
+        private Button NextButton;
 
         #endregion
 
-        public YourOrderPage()
+        // The view model's appearing runs in OnPageAppearing only, so the base gets no appear command.
+        public YourOrderPage(object context, ICommand onAppear, ICommand onDisappear) : base(context, null, onDisappear)
         {
-            InitializeComponent();
             Disappearing += OnPageDisappearing;
             Appearing += OnPageAppearing;
         }
@@ -39,8 +40,7 @@ namespace Zalvadex.Mobile.Client.View.Order
             this._isOrderSelectedPageAppearing = true; // use flag to make sure
             // that OnPageAppearing is handled only once
 
-            var viewModelLocator = SimpleIoc.Default.GetInstance<ViewModelLocator>();
-            await viewModelLocator.YourOrder.OnAppearing();
+            await ((BasePageViewModel)BindingContext).OnAppearing();
 
             // Cleared only after the await, so any exception from OnAppearing leaves the flag set
             // and blocks later loads.
@@ -64,6 +64,11 @@ namespace Zalvadex.Mobile.Client.View.Order
             {
                 await YourOrderPopupPage.PopToLast(this.Navigation);
             }
+        }
+
+        protected override void Initializer()
+        {
+            InitializeComponent();
         }
 
         #region Layout

@@ -1,7 +1,5 @@
 using System.Windows.Input;
 
-using Zalvadex.Mobile.Client.Infrastructure;
-
 using Xamarin.Forms;
 
 namespace Zalvadex.Mobile.Client.View.OrdersList

@@ -1,6 +1,6 @@
 #region
 
-using Zalvadex.Mobile.Utils.Utils.Validation;
+using Zalvadex.Mobile.Utils.Utils;
 
 #endregion
 

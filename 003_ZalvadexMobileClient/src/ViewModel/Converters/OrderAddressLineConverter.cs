@@ -26,7 +26,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Converters
             if (model.UserAddress != null)
             {
                 var address = model.UserAddress;
-                text.Spans.Add(new Span { Text = string.Format("{0}", address.ToShowableString()), FontSize = 13, FontAttributes = FontAttributes.None});
+                text.Spans.Add(new Span { Text = string.Format("{0}", ((Contract.Dto.AddressInfo)address).ToShowableString()), FontSize = 13, FontAttributes = FontAttributes.None});
             }
             return text;
         }

@@ -28,7 +28,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Converters
                 // are shown in device time.
                 var startLocal = start.ToLocalTime();
 
-                text.Spans.Add(new Span { Text = string.Format("{0:HH:mm} - {1:HH:mm} / {2}, ", startLocal, startLocal.AddHours(model.TotalTime), startLocal.ToString("ddd").ToUpper()), FontSize = 13, FontAttributes = FontAttributes.None });
+                text.Spans.Add(new Span { Text = string.Format("{0:HH:mm} - {1:HH:mm} / {2}, ", startLocal, startLocal.AddHours((double)model.TotalTime), startLocal.ToString("ddd").ToUpper()), FontSize = 13, FontAttributes = FontAttributes.None });
                 text.Spans.Add(new Span { Text = string.Format("{0}, ", startLocal.ToString("dd MMMM").ToUpper()), FontSize = 13, FontAttributes = FontAttributes.Bold});
                 text.Spans.Add(new Span { Text = string.Format("{0}", startLocal.ToString("yyyy").ToUpper()), FontSize = 13, FontAttributes = FontAttributes.None});
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Zalvadex.Mobile.Contract.Interfaces;
 
 namespace Zalvadex.Mobile.Client.ViewModel.Menu
 {

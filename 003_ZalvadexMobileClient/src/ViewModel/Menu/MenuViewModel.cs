@@ -10,8 +10,6 @@ using Zalvadex.Mobile.Client.ViewModel.OrdersList;
 using Zalvadex.Mobile.Client.ViewModel.Profile;
 using Zalvadex.Mobile.Client.ViewModel.SignIn;
 using Zalvadex.Mobile.Control.Resx;
-using Zalvadex.Mobile.Contract.Interfaces;
-using Zalvadex.Mobile.Client.Common;
 using Zalvadex.Mobile.Client.Messages;
 using Zalvadex.Mobile.Client.Models;
 using Zalvadex.Mobile.Client.Services;

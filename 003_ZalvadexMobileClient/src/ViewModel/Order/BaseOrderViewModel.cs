@@ -8,7 +8,6 @@ using Zalvadex.Mobile.Client.Extensions;
 using Zalvadex.Mobile.Client.Helpers;
 using Zalvadex.Mobile.Contract;
 using Zalvadex.Mobile.Contract.Dto;
-using Zalvadex.Mobile.Contract.Requests;
 using Zalvadex.Mobile.Utils;
 
 using Xamarin.Forms;
@@ -44,7 +43,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
         private bool _promoChecking;
         private List<ServiceTree> _services;
         private decimal _writtenOffCustomerBalance;
-        private SourceType _source = SourceType.MobileAndroid;
+        private SourceType _source = SourceType.Mobile;
         private bool _poppedNotAttached;
 
         #endregion
@@ -383,7 +382,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
                     return PageState.ExtraServicesPage;
                 else if (ClientApp.Locator.NavigationService.CurrentPage is TimeSlotsPage)
                     return PageState.TimeSlotsPage;
-                else if (ClientApp.Locator.NavigationService.CurrentPage is ProfileInfo)
+                else if (ClientApp.Locator.NavigationService.CurrentPage is View.Order.ProfileInfo)
                     return PageState.ProfileInfo;
                 else if (ClientApp.Locator.NavigationService.CurrentPage is YourOrderPage)
                     return PageState.YourOrderPage;

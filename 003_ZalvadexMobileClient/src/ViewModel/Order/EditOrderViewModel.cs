@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Zalvadex.Mobile.Client.Extensions;
 using Zalvadex.Mobile.Client.Services;
-using Zalvadex.Mobile.Client.Services.Api;
 using Zalvadex.Mobile.Client.View.Order;
 using Zalvadex.Mobile.Client.View.OrdersList;
 using Zalvadex.Mobile.Client.ViewModel.OrdersList;
@@ -153,7 +152,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
 					services.AddRange(AddToServicesList(s.Count, s.ServiceInfo.Guid));
 				}
 
-				TimeSlots.UserAddress = UserAddress;
+				TimeSlots.UserAddress = (AddressInfo)UserAddress;
 				TimeSlots.ServisesIds = services.ToArray();
 				TimeSlots.ExecutorsCount = ExecutorsCount;
 
@@ -206,7 +205,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
 				},
 				{PageState.ExtraServicesPage, async () =>
 					await ClientApp.Locator.NavigationService.NavigateTo(
-						await this.PreparePage(typeof(ProfileInfo)))
+						await this.PreparePage(typeof(View.Order.ProfileInfo)))
 				},
 				{PageState.TimeSlotsPage, async () =>
 					await ClientApp.Locator.NavigationService.NavigateTo(

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Ioc;
 using Zalvadex.Mobile.Client.Extensions;
 using Zalvadex.Mobile.Client.Services;
-using Zalvadex.Mobile.Client.Services.Api;
 using Zalvadex.Mobile.Client.View.Order;
 using Zalvadex.Mobile.Client.View.OrdersList;
 using Zalvadex.Mobile.Client.ViewModel.OrdersList;

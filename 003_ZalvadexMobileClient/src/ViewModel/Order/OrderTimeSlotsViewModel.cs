@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Zalvadex.Mobile.Client.Core;
 using Zalvadex.Mobile.Contract.Dto;
 using System.Linq;
 using System.Collections;
@@ -114,7 +113,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
         public override async Task OnAppearing()
         {
             await base.OnAppearing();
-            await LoadTimeSlots();
+            await LoadTimeSlotsOrFavoriteSlots();
         }
 
         private async Task LoadTimeSlots()
@@ -218,7 +217,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
             var startSearch = date.Date == DateTime.Now.Date ? date.Date.AddHours(DateTime.Now.Hour + 4) : date.Date.AddHours(8);
             var endSearch = date.Date.AddHours(22);
 
-            await ClientApp.Locator.ClientServiceApi.GetFavoriteExutives(CategoryId, SerializedAddress, Duration,
+            FavoriteExecutives = await ClientApp.Locator.ClientServiceApi.GetFavoriteExutives(CategoryId, SerializedAddress, Duration,
                 (long)(startSearch - new DateTime(1970, 1, 1) - TimeZoneInfo.Local.BaseUtcOffset).TotalMilliseconds,
                 (long)(endSearch - new DateTime(1970, 1, 1) - TimeZoneInfo.Local.BaseUtcOffset).TotalMilliseconds,
                 OrderId, ExecutiveId);

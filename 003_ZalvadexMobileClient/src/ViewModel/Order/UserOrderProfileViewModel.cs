@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using Zalvadex.Mobile.Client.ViewModel.Controls;
 using Zalvadex.Mobile.Contract.Dto;
 using Zalvadex.Mobile.Utils.Utils;
-using Zalvadex.Mobile.Client.Annotations;
 using Plugin.Connectivity;
 
 namespace Zalvadex.Mobile.Client.ViewModel.Order

@@ -498,6 +498,10 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
 
 		public OrderStatus Status { get; }
 
+		public OrderTimeSlotsViewModel TimeSlots { get; set; }
+
+		public bool IsValid => OrderDto != null;
+
 		public string InternalId
 		{
 			get { return internalId; }
@@ -571,7 +575,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
 
 			concrete.Append(AppResources.FlatCleaning);
 			concrete.Append(" ");
-			if (RepeateEvery == RepeateEvery.RepeateOnce)
+			if (RepeateEvery == RepeateEvery.Once)
 				concrete.Append(AppResources.RepeateOnceFeminitive.ToLowerInvariant());
 			else
 			{
@@ -579,13 +583,13 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
 				concrete.Append(" ");
 				switch (RepeateEvery)
 				{
-					case RepeateEvery.RepeatePerWeek:
+					case RepeateEvery.EveryWeek:
 						concrete.Append(AppResources.OncePerWeek.ToLowerInvariant());
 						break;
-					case RepeateEvery.RepeatePerOtherWeek:
+					case RepeateEvery.Every2Weeks:
 						concrete.Append(AppResources.OncePer2Week.ToLowerInvariant());
 						break;
-					case RepeateEvery.RepeatePerMonth:
+					case RepeateEvery.EveryMonth:
 						concrete.Append(AppResources.OncePerMonth.ToLowerInvariant());
 						break;
 					default:
@@ -665,11 +669,11 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
             var keyService = model.Tasks?.FirstOrDefault(t => t.Service.Alias == Constants.VbrAddKeysAlias);
             var keyTime = keyService?.Service.MinTime;
             // Status is a flag set; any one of done, closed or canceled marks the order completed.
-            IsCompleted = ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.DONE)
-                || ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.CLOSED)
-                || ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.CANCELED);
+            IsCompleted = ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.Completed)
+                || ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.Archived)
+                || ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.Cancelled);
 
-		    var isMonthDone = ((OrderInfo) OrderDto).Status.HasFlag(OrderStatus.MONTH_DONE);
+		    var isMonthDone = ((OrderInfo) OrderDto).Status.HasFlag(OrderStatus.Inprogress);
 
 			TotalPrice = model.PaymentPrice > decimal.Zero ? model.PaymentPrice : decimal.Zero;
 			// Only for a single executor is the end time moved earlier by the key time; for

@@ -1,13 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Zalvadex.Mobile.Client.CrossPlatform.Adapter;
-using Zalvadex.Mobile.Client.Error;
 using Zalvadex.Mobile.Client.Extensions;
-using Zalvadex.Mobile.Client.Resources;
 using Zalvadex.Mobile.Client.Services;
 using Zalvadex.Mobile.Client.View.OrderDetails;
-using Zalvadex.Mobile.Client.View.OrderDetails.OrderList;
 using Zalvadex.Mobile.Client.ViewModel.OrderDetails;
 using Zalvadex.Mobile.Contract;
 using Zalvadex.Mobile.Contract.Dto;

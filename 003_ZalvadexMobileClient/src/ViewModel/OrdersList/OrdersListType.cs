@@ -1,8 +1,6 @@
-using Zalvadex.Mobile.Api.Service.Events;
 using Zalvadex.Mobile.Client.Messages;
 using Zalvadex.Mobile.Client.View;
 using Zalvadex.Mobile.Contract.Dto;
-using Zalvadex.Mobile.Client.Resx;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 

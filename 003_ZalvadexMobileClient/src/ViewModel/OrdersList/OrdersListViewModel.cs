@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Zalvadex.Mobile.Contract.Dto;
 using Zalvadex.Mobile.Utils;
-using Zalvadex.Mobile.Client.Annotations;
 using Plugin.Connectivity;
 
 namespace Zalvadex.Mobile.Client.ViewModel.OrdersList

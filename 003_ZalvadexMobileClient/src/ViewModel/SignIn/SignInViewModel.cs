@@ -8,7 +8,7 @@ using Zalvadex.Mobile.Contract.Dto;
 using Zalvadex.Mobile.Control.Resx;
 using Zalvadex.Mobile.Utils.Extensions;
 using Xamarin.Forms;
-using static Zalvadex.Mobile.Utils.Utils;
+using Zalvadex.Mobile.Utils.Utils;
 
 namespace Zalvadex.Mobile.Client.ViewModel.SignIn
 {
