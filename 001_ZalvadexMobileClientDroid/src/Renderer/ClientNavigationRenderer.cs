@@ -12,7 +12,8 @@ using Android.Support.V4.Content;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using XamEffects.Droid;
+
+[assembly: ExportRenderer(typeof(Zalvadex.Mobile.Client.View.ClientNavigationPage), typeof(Zalvadex.Mobile.Client.Droid.Renderer.ClientNavigationRenderer))]
 namespace Zalvadex.Mobile.Client.Droid.Renderer
 {
     public class ClientNavigationRenderer : NavigationPageRenderer

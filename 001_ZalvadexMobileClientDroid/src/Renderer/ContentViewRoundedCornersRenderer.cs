@@ -9,18 +9,13 @@ using Android.Widget;
 using Android.OS;
 using Android.Graphics;
 using Android.Support.V7.Widget;
-using XamEffects.Droid;
 using Android.Util;
 using Android.Graphics.Drawables;
 using Zalvadex.Mobile.Control.View;
 
-[assembly: ExportRenderer(typeof(ContentView), typeof(Zalvadex.Mobile.Client.Droid.Renderer.ContentViewRoundedCornersRenderer))]
+[assembly: ExportRenderer(typeof(ContentViewRoundedCorners), typeof(Zalvadex.Mobile.Client.Droid.Renderer.ContentViewRoundedCornersRenderer))]
 namespace Zalvadex.Mobile.Client.Droid.Renderer
 {
-	/// <summary>
-	/// Registered for every ContentView. The cast returns null for one that is not a
-	/// ContentViewRoundedCorners, and reading CornerRadius then throws.
-	/// </summary>
 	public class ContentViewRoundedCornersRenderer : VisualElementRenderer<ContentView>
     {
 		protected override void OnElementChanged(ElementChangedEventArgs<ContentView> e)

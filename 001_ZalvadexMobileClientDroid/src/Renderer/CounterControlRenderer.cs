@@ -1,4 +1,4 @@
-using Zalvadex.Mobile.Client.View.Controls;
+using Zalvadex.Mobile.Client.View;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.App;
@@ -9,7 +9,6 @@ using Android.Widget;
 using Android.OS;
 using Android.Graphics;
 using Android.Support.V7.Widget;
-using XamEffects.Droid;
 using Android.Util;
 using Android.Graphics.Drawables;
 

@@ -2,7 +2,6 @@ using Zalvadex.Mobile.Control.View;
 using Zalvadex.Mobile.Client.Droid.Renderer;
 using Zalvadex.Mobile.Client.View;
 using Zalvadex.Mobile.Client.View.Controls;
-using Zalvadex.Mobile.Client.View.Pages.OnBoarding;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.App;

@@ -8,6 +8,7 @@ using Zalvadex.Mobile.Client.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(RatingView), typeof(Zalvadex.Mobile.Client.Droid.Renderer.RatingViewRenderer))]
 namespace Zalvadex.Mobile.Client.Droid.Renderer
 {
     /// <summary>

@@ -7,6 +7,7 @@ using Xamarin.Forms.Platform.Android.AppCompat;
 using Button = Android.Widget.Button;
 using FrameRenderer = Xamarin.Forms.Platform.Android.AppCompat.FrameRenderer;
 
+[assembly: ExportRenderer(typeof(Zalvadex.Mobile.Client.View.Controls.RoundedCornerFrame), typeof(Zalvadex.Mobile.Client.Droid.Renderer.RoundedCornerFrameRenderer))]
 namespace Zalvadex.Mobile.Client.Droid.Renderer
 {
     /// <summary>

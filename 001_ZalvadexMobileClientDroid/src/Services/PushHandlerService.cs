@@ -208,11 +208,11 @@ namespace Zalvadex.Mobile.Client.Droid.Services
 		{
 			switch (type)
 			{
-				case TypeOrderChangeEnum.TaskCreated:
+				case TypeOrderChangeEnum.CreateOrder:
 					return AppResources.NotificationTaskCreated;
-				case TypeOrderChangeEnum.TaskUpdated:
+				case TypeOrderChangeEnum.UpdateOrder:
 					return AppResources.NotificationTaskUpdated;
-				case TypeOrderChangeEnum.TaskCanceled:
+				case TypeOrderChangeEnum.CancelOrder:
 					return AppResources.NotificationTaskCanceled;
 				default:
 					return AppResources.NotificationTaskUpdated;

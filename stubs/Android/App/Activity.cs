@@ -75,7 +75,6 @@ namespace Android.App
         internal bool Resumed, Started, Finishing;
 
         public Intent Intent { get; set; }
-        public bool IsFinishing => Finishing;
 
         protected internal virtual void OnCreate(Bundle savedInstanceState)
         {

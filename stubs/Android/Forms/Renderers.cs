@@ -236,8 +236,18 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
         protected override void OnElementChanged(ElementChangedEventArgs<NavigationPage> e)
         {
             base.OnElementChanged(e);
-            if (e.OldElement != null) e.OldElement.Pushed -= UpdateToolbar; e.OldElement.Popped -= UpdateToolbar; e.OldElement.PoppedToRoot -= UpdateToolbar;
-            if (e.NewElement != null) e.NewElement.Pushed += UpdateToolbar; e.NewElement.Popped += UpdateToolbar; e.NewElement.PoppedToRoot += UpdateToolbar;
+            if (e.OldElement != null)
+            {
+                e.OldElement.Pushed -= UpdateToolbar;
+                e.OldElement.Popped -= UpdateToolbar;
+                e.OldElement.PoppedToRoot -= UpdateToolbar;
+            }
+            if (e.NewElement != null)
+            {
+                e.NewElement.Pushed += UpdateToolbar;
+                e.NewElement.Popped += UpdateToolbar;
+                e.NewElement.PoppedToRoot += UpdateToolbar;
+            }
             UpdateToolbar(this, EventArgs.Empty);
         }
 

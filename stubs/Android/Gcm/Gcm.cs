@@ -36,8 +36,6 @@ namespace Gcm.Client
         }
 
         public static bool IsRegistered(Context context) => registrationId != null;
-
-        public static string GetRegistrationId(Context context) => registrationId ?? "";
     }
 
     public abstract class GcmBroadcastReceiverBase<TService> : BroadcastReceiver where TService : GcmServiceBase, new()

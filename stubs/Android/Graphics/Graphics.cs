@@ -21,7 +21,6 @@ namespace Android.Graphics
         }
 
         public static Color White => new Color(255, 255, 255);
-        public static Color Black => new Color(0, 0, 0);
         public static Color Transparent => new Color(0, 0, 0, 0);
 
         public static Color ParseColor(string colorString) => new Color((int)Convert.ToUInt32((colorString.Length == 7 ? "#ff" + colorString.Substring(1) : colorString).Substring(1), 16));
@@ -160,10 +159,6 @@ namespace Android.Graphics
     /// <summary>Drawing does nothing; the size is that of its bitmap or the one the screen gives.</summary>
     public class Canvas : Java.Lang.Object
     {
-        public Canvas()
-        {
-        }
-
         public Canvas(Bitmap bitmap)
         {
             Width = bitmap.Width;

@@ -14,12 +14,10 @@ namespace Android.OS
         public bool ContainsKey(string key) => values.ContainsKey(key);
         public ICollection<string> KeySet() => values.Keys;
         public void PutAll(Bundle other) { foreach (var kv in other.values) values[kv.Key] = kv.Value; }
-        public bool IsEmpty => values.Count == 0;
     }
 
     public enum BuildVersionCodes
     {
-        Kitkat = 19,
         Lollipop = 21,
         P = 28
     }

@@ -37,8 +37,6 @@ namespace Android.Text
     public enum InputTypes
     {
         ClassText = 1,
-        ClassNumber = 2,
-        ClassPhone = 3,
         TextVariationPassword = 0x80,
         TextFlagNoSuggestions = 0x80000
     }

@@ -186,8 +186,6 @@ namespace Android.Widget
         public ColorStateList TextColors { get; private set; }
 
         public void SetTextColor(ColorStateList colors) => TextColors = colors;
-
-        public void SetTextColor(Color color) => TextColors = new ColorStateList(new[] { new int[0] }, new[] { color.ToArgb() });
     }
 
     public class EditText : TextView
@@ -219,7 +217,7 @@ namespace Android.Widget
 
         public class ScaleType : Java.Lang.Object
         {
-            public static readonly ScaleType FitCenter = new ScaleType(), FitXy = new ScaleType();
+            public static readonly ScaleType FitXy = new ScaleType();
         }
     }
 
