@@ -22,13 +22,15 @@ namespace Zalvadex.Mobile.Client.Tests
         public const string Phone = "375291234567";
         public const string Password = "secret1";
 
-        private readonly WebApplication _server;
+        private static WebApplication _server;
+        private static string _url;
 
         public AppFixture()
         {
             Environment.SetEnvironmentVariable("ZALVADEX_SETTINGS_FILE", Path.Combine(Path.GetTempPath(), "zalvadex-tests-" + Guid.NewGuid().ToString("N") + ".txt"));
             _server = ApiServerHost.Start("http://127.0.0.1:0");
-            Environment.SetEnvironmentVariable("ZALVADEX_API_URI", _server.Urls.First() + "/");
+            _url = _server.Urls.First();
+            Environment.SetEnvironmentVariable("ZALVADEX_API_URI", _url + "/");
             Ui(() => Forms.Init(new Android.Content.Context(), null));
         }
 
@@ -62,7 +64,14 @@ namespace Zalvadex.Mobile.Client.Tests
             });
         }
 
-        public void Dispose() => _server.StopAsync().Wait();
+        /// <summary>Stops the server and (unless start is false) starts it again on the same address with fresh seeded state.</summary>
+        public static void RestartServer(bool start = true)
+        {
+            _server?.StopAsync().Wait();
+            _server = start ? ApiServerHost.Start(_url) : null;
+        }
+
+        public void Dispose() => _server?.StopAsync().Wait();
     }
 
     [CollectionDefinition("app")]

@@ -24,7 +24,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Dialog
 
                 await ClientApp.Locator.NavigationService.PopRGPopup(false);
                 // On the sign-in page, closing the dialog is enough.
-                if (ClientApp.Locator.NavigationService.CurrentPage is SignInPage)
+                if (Application.Current.MainPage is SignInPage)
                     return;
 
                 ClientApp.Locator.NavigationService.HideMenu();

@@ -12,6 +12,11 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
         private ICommand _promoCheck;
 
         /// <summary>
+        /// A day is chosen on the time-slot page (TimeSlotsPage hides its "select a date" text then).
+        /// </summary>
+        public bool DateSelected => TimeSlots.SelectedDate != null;
+
+        /// <summary>
         /// Sets Routing: one step for each page of the flow.
         /// </summary>
         protected virtual void InitSubRouting()

@@ -568,6 +568,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
         protected virtual void TimeSlots_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             OnPropertyChanged(nameof(IsValid));
+            OnPropertyChanged(nameof(DateSelected));
         }
 
         protected virtual void MainService_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -51,7 +51,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
                 TimeSlots = null;
                 SelectedTimeSlot = null;
                 FavoriteExecutives = null;
-                await LoadTimeSlots();
+                await (IsUserChooseFavoriteExecutive ? LoadFavoriteExecutives() : LoadTimeSlots());
             });
             SeletedTimeSlotChanged = new Command(timeSlot => { SelectedTimeSlot = (TimeSlot) timeSlot; });
             ChooseFavoriteExecutive = new Command(async () =>
@@ -63,7 +63,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
                 SelectedTimeSlot = null;
                 FavoriteExecutives = null;
                 TimeSlots = null;
-                await LoadTimeSlots();
+                await (IsUserChooseFavoriteExecutive ? LoadFavoriteExecutives() : LoadTimeSlots());
             });
         }
 

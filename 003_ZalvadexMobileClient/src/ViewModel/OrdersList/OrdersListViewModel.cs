@@ -380,6 +380,8 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
         /// </summary>
         async void TryReloadOrders()
         {
+            Page = 0;
+            Orders = new GroupedOrdersListViewModel();
             await LoadOrders();
         }
 
