@@ -152,7 +152,7 @@ static class Phone
             if (args.Cancel != null) Add("[" + args.Cancel + "]", () => Answer(false));
             return;
         }
-        var page = main.Navigation.ModalStack.LastOrDefault() ?? main;
+        var page = main;
         while (true)
         {
             Attach(page);
@@ -220,32 +220,20 @@ static class Phone
                 Add($"[entry {entry.Placeholder}] {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}{(entry.IsEnabled ? "" : " (disabled)")}",
                     null, t => { entry.Text = t; entry.SendCompleted(); });
                 return true;
-            case Editor editor:
-                Add($"[editor {editor.Placeholder}] {editor.Text}", null, t => editor.Text = t);
-                return true;
             case Button button:
-                Add($"[button {(string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : Clean(button.Text))}]{(button.IsEnabled ? "" : " (disabled)")}", () => { if (button.IsEnabled) button.SendClicked(); });
+                Add($"[button {Clean(button.Text)}]{(button.IsEnabled ? "" : " (disabled)")}", () => { if (button.IsEnabled) button.SendClicked(); });
                 return true;
             case Switch toggle:
                 Add($"[switch {(toggle.IsToggled ? "on" : "off")}]", () => toggle.IsToggled = !toggle.IsToggled);
                 return true;
-            case CheckBox check:
-                Add($"[checkbox {(check.IsChecked ? "on" : "off")}]", () => check.IsChecked = !check.IsChecked);
-                return true;
             case Image image:
-                var source = image.Source is FileImageSource file ? file.File : image.Source is UriImageSource uri ? uri.Uri?.ToString() : image.Source?.GetType().Name;
+                var source = image.Source is FileImageSource file ? file.File : image.Source?.GetType().Name;
                 if (source != null) Add($"[image {source}]", TapOf(view));
                 return true;
             case WebView web:
-                var html = (web.Source as HtmlWebViewSource)?.Html ?? (web.Source as UrlWebViewSource)?.Url;
+                var html = (web.Source as HtmlWebViewSource)?.Html;
                 var plain = Clean(System.Net.WebUtility.HtmlDecode(Regex.Replace(html ?? "", "<[^>]+>", " ")));
                 Add("[web] " + (plain.Length > 300 ? plain.Substring(0, 300) + "…" : plain));
-                return true;
-            case DatePicker date:
-                Add($"[date {date.Date:dd.MM.yyyy}]", null, t => { if (DateTime.TryParse(t, out var d)) date.Date = d; });
-                return true;
-            case Picker picker:
-                Add($"[picker {picker.SelectedItem}] {string.Join(" | ", picker.Items)}", null, t => picker.SelectedIndex = picker.Items.IndexOf(t));
                 return true;
             case ActivityIndicator busy:
                 if (busy.IsRunning) Add("[loading]");
@@ -293,25 +281,14 @@ static class Phone
     {
         if (cell == null) return;
         if (select != null && appeared.Add(cell)) { list.SendCellAppearing(cell); newlyAppeared = true; }
-        switch (cell)
+        int first = lines.Count;
+        Walk(((ViewCell)cell).View);
+        if (select == null) return;
+        if (lines.Count > first && int.TryParse(lines[first].Split('.')[0], out var n) && !taps.ContainsKey(n))
         {
-            case ViewCell viewCell:
-                int first = lines.Count;
-                Walk(viewCell.View);
-                if (select == null) break;
-                if (lines.Count > first && int.TryParse(lines[first].Split('.')[0], out var n) && !taps.ContainsKey(n))
-                {
-                    lines[first] = $"{n}. [item] {lines[first].Substring(n.ToString().Length + 2)}";
-                    taps[n] = select;
-                }
-                else Add("[item]", select);
-                break;
-            case TextCell textCell:
-                Add(Clean(textCell.Text + " " + textCell.Detail), select);
-                break;
-            case SwitchCell switchCell:
-                Add($"{switchCell.Text} [switch {(switchCell.On ? "on" : "off")}]", () => switchCell.On = !switchCell.On);
-                break;
+            lines[first] = $"{n}. [item] {lines[first].Substring(n.ToString().Length + 2)}";
+            taps[n] = select;
         }
+        else Add("[item]", select);
     }
 }

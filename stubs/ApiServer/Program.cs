@@ -83,8 +83,7 @@ namespace Zalvadex.Mobile.ApiServer
                         Customer customer = null;
                         if (signed && (customer = Auth(ctx)) == null)
                             return Results.StatusCode(401);
-                        try { return handler(ctx, customer, body); }
-                        catch (JsonException) { return Results.BadRequest(); }
+                        return handler(ctx, customer, body);
                     }
                 });
 
@@ -186,8 +185,6 @@ namespace Zalvadex.Mobile.ApiServer
             Map("GET", "/customers/{g}/categories/{category}/favorit-executives", true, (ctx, c, _) =>
             {
                 long Query(string key) => long.TryParse(ctx.Request.Query[key], out var v) ? v : 0;
-                if (Query("duration") <= 0)
-                    return Fail(new GetFavoriteExecutivesResponse(), "Не указана длительность");
                 var executives = store.Favorites(c).Select(e => new FavoriteExecutive
                 {
                     Id = e.Id, Guid = e.Guid, FirstName = e.FirstName, LastName = e.LastName, Avatar = e.Avatar,

@@ -27,16 +27,25 @@ using Zalvadex.Mobile.Client.ViewModel.OrderDetails;
 using Zalvadex.Mobile.Client.ViewModel.SignIn;
 using Zalvadex.Mobile.Control.Resx;
 using Zalvadex.Mobile.Control.View;
-using static Zalvadex.Mobile.Client.Droid.Tests.DeviceFixture;
+using static Zalvadex.Mobile.Client.Tests.AppFixture;
 using ContentPage = Xamarin.Forms.ContentPage;
 using Entry = Xamarin.Forms.Entry;
 using ImageButton = Android.Widget.ImageButton;
 
 namespace Zalvadex.Mobile.Client.Droid.Tests
 {
-    [Collection("device")]
+    [Collection("app")]
     public class DroidJobTests
     {
+        /// <summary>Signs the seeded customer in or out, then starts the app afresh from the launcher.</summary>
+        static ClientApp Launch(bool signedIn)
+        {
+            SignIn(signedIn);
+            Ui(ActivitySystem.ForceStop);
+            Ui(() => ActivitySystem.Launch(typeof(SplashActivity).Assembly));
+            return (ClientApp)Xamarin.Forms.Application.Current;
+        }
+
         static Page CurrentDetailPage(ClientApp app) => ((NavigationPage)((MasterDetailPage)app.MainPage).Detail).CurrentPage;
 
         static NotificationManager Notifications => (NotificationManager)Android.App.Application.Context.GetSystemService(Context.NotificationService);

@@ -15,7 +15,7 @@ namespace Zalvadex.Mobile.Client.Tests
 {
     /// <summary>
     /// The API server replacement on a free 127.0.0.1 port, settings in a temp file, headless
-    /// Xamarin.Forms; app code runs on the UI thread (Android.App.MainThread).
+    /// Xamarin.Forms; app code runs on the UI thread (Android.App.MainThread). The Droid tests link this file.
     /// </summary>
     public class AppFixture : IDisposable
     {

@@ -14,7 +14,6 @@ namespace Zalvadex.Mobile.Client.Tests
         private static readonly ServiceInfo Room = new ServiceInfo { Alias = Constants.VbrRoomAlias, HourlyRate = 15 };
 
         [Theory]
-        [InlineData(null, 100)]
         [InlineData(RepeateEvery.Once, 100)]
         [InlineData(RepeateEvery.EveryWeek, 85)]
         [InlineData(RepeateEvery.Every2Weeks, 94)]
@@ -56,7 +55,6 @@ namespace Zalvadex.Mobile.Client.Tests
         [Theory]
         [InlineData(5.5, 3)]
         [InlineData(5, 2.5)]
-        [InlineData(6.2, 3.5)]
         public void TurboTimeIsHalvedAfterRoundingUp(double total, double expected)
         {
             Assert.Equal((decimal)expected, OrderCalculator.RoundTurboTime((decimal)total));

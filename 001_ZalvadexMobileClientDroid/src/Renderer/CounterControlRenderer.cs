@@ -15,9 +15,9 @@ using Android.Graphics.Drawables;
 [assembly: ExportRenderer(typeof(CounterControl), typeof(Zalvadex.Mobile.Client.Droid.Renderer.CounterControlRenderer))]
 namespace Zalvadex.Mobile.Client.Droid.Renderer
 {
-	public class CounterControlRenderer : FrameRenderer
+	public class CounterControlRenderer : VisualElementRenderer<ContentView>
     {
-		protected override void OnElementChanged(ElementChangedEventArgs<Frame> e)
+		protected override void OnElementChanged(ElementChangedEventArgs<ContentView> e)
 		{
 			base.OnElementChanged(e);
 

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace Zalvadex.Mobile.Client.View
 {
-    public partial class CounterControl : Frame
+    public partial class CounterControl : ContentView
     {
         public static readonly BindableProperty CounterTextProperty = BindableProperty.Create("CounterText",
             typeof (string), typeof (CounterControl), "", BindingMode.OneWay, propertyChanged: CounterTextChanged);

@@ -25,9 +25,6 @@ namespace Zalvadex.Mobile.Utils
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            if (e.Action == NotifyCollectionChangedAction.Reset)
-                foreach (var item in this)
-                    Subscribe(item);
             if (e.OldItems != null)
                 foreach (var item in e.OldItems)
                     Unsubscribe(item);

@@ -1,8 +1,7 @@
 // Stands in for Android.App's activities, services and application context, and for what the
 // system's activity manager does with them: starting an activity (posted to the UI thread, as the
 // system delivers it) creates it and runs OnCreate, OnStart and OnResume with its intent; the one
-// below is paused and stopped; LaunchMode SingleTop/SingleTask or ClearTop hand the intent to the
-// running instance (OnNewIntent).
+// below is paused; LaunchMode SingleTask hands the intent to the running instance (OnNewIntent).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,9 +14,7 @@ namespace Android.App
     public enum LaunchMode
     {
         Multiple,
-        SingleTop,
-        SingleTask,
-        SingleInstance
+        SingleTask = 2
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -84,23 +81,11 @@ namespace Android.App
         {
         }
 
-        protected internal virtual void OnRestart()
-        {
-        }
-
         protected internal virtual void OnResume()
         {
         }
 
         protected internal virtual void OnPause()
-        {
-        }
-
-        protected internal virtual void OnStop()
-        {
-        }
-
-        protected internal virtual void OnDestroy()
         {
         }
 
@@ -131,10 +116,9 @@ namespace Android.App
 
         internal static void Start(Intent intent) => MainThread.Post(() =>
         {
-            var mode = intent.Component.GetCustomAttribute<ActivityAttribute>()?.LaunchMode ?? LaunchMode.Multiple;
-            var running = stack.LastOrDefault(a => a.GetType() == intent.Component && !a.Finishing);
-            if (running != null && (mode >= LaunchMode.SingleTask || intent.Flags.HasFlag(ActivityFlags.ClearTop)
-                || (mode == LaunchMode.SingleTop || intent.Flags.HasFlag(ActivityFlags.SingleTop)) && running == Top))
+            var running = intent.Component.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == LaunchMode.SingleTask
+                ? stack.LastOrDefault(a => a.GetType() == intent.Component && !a.Finishing) : null;
+            if (running != null)
             {
                 while (Top != running) Destroy(Top);
                 running.OnNewIntent(intent);
@@ -159,7 +143,6 @@ namespace Android.App
         static void Destroy(Activity activity)
         {
             Pause(activity);
-            activity.OnDestroy();
             stack.Remove(activity);
         }
 
@@ -168,13 +151,11 @@ namespace Android.App
             if (!activity.Resumed) return;
             activity.Resumed = false;
             activity.OnPause();
-            activity.OnStop();
         }
 
         static void Resume(Activity activity)
         {
             if (activity.Resumed) return;
-            if (activity.Started) activity.OnRestart();
             activity.Started = activity.Resumed = true;
             activity.OnStart();
             activity.OnResume();

@@ -60,19 +60,14 @@ namespace Android.App
 
         public static void Run(Func<Task> action) => Run((Action)(async () => await action()));
 
-        /// <summary>Waits until no work is posted and no async-void operation is pending (except those waiting for the user), then rethrows a UI-thread exception.</summary>
-        public static bool WaitIdle(int timeoutMs = 60000)
+        /// <summary>Waits (at most a minute) until no work is posted and no async-void operation is pending (except those waiting for the user), then rethrows a UI-thread exception.</summary>
+        static void WaitIdle()
         {
-            var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            bool idle = true;
+            var end = DateTime.UtcNow.AddMinutes(1);
             lock (gate)
             {
-                while (queue.Count > 0 || busy > 0 || operations > Volatile.Read(ref UserWaits))
-                {
-                    var left = end - DateTime.UtcNow;
-                    if (left <= TimeSpan.Zero) { idle = false; break; }
-                    Monitor.Wait(gate, left < TimeSpan.FromMilliseconds(100) ? left : TimeSpan.FromMilliseconds(100));
-                }
+                while ((queue.Count > 0 || busy > 0 || operations > Volatile.Read(ref UserWaits)) && DateTime.UtcNow < end)
+                    Monitor.Wait(gate, 100);
                 if (errors.Count > 0)
                 {
                     var e = errors[0];
@@ -80,7 +75,6 @@ namespace Android.App
                     System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
                 }
             }
-            return idle;
         }
 
         class LooperContext : SynchronizationContext

@@ -24,18 +24,17 @@ namespace Android.App
     public class PendingIntent : Java.Lang.Object
     {
         readonly Context context;
+        readonly Intent intent;
 
         PendingIntent(Context context, Intent intent)
         {
             this.context = context;
-            Intent = intent;
+            this.intent = intent;
         }
-
-        public Intent Intent { get; }
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent);
 
-        public void Send() => context.StartActivity(Intent);
+        public void Send() => context.StartActivity(intent);
     }
 
     public class Notification : Java.Lang.Object

@@ -20,7 +20,6 @@ namespace Android.Content
 
         public virtual Res.Resources Resources => new Res.Resources(Package);
         public string PackageName => Package?.GetName().Name.ToLowerInvariant();
-        public virtual Context ApplicationContext => Application.Context;
 
         public virtual void StartActivity(Intent intent) => ActivitySystem.Start(intent);
 
@@ -40,17 +39,12 @@ namespace Android.Content
     public enum ActivityFlags
     {
         SingleTop = 0x20000000,
-        NewTask = 0x10000000,
         ClearTop = 0x04000000
     }
 
     public class Intent : Java.Lang.Object
     {
         public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
-
-        public Intent()
-        {
-        }
 
         public Intent(string action)
         {
@@ -62,7 +56,7 @@ namespace Android.Content
             Component = type;
         }
 
-        public string Action { get; set; }
+        public string Action { get; }
         public Type Component { get; }
         public ActivityFlags Flags { get; private set; }
         public Bundle Extras { get; private set; }

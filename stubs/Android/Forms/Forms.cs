@@ -70,13 +70,7 @@ namespace Xamarin.Forms
 
             public string GetHash(string input) => GetMD5Hash(input);
 
-            public string GetMD5Hash(string input)
-            {
-                var hash = MD5.HashData(Encoding.UTF8.GetBytes(input));
-                var sb = new StringBuilder();
-                foreach (var b in hash) sb.Append(b.ToString("x2"));
-                return sb.ToString();
-            }
+            public string GetMD5Hash(string input) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input))).ToLowerInvariant();
 
             public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
             {

@@ -1,7 +1,7 @@
 // Stands in for what Xamarin.Forms.Platform.Android's page renderers do when pages are attached to
 // and detached from the window: after each piece of UI-thread work, the pages now on screen (the
-// top modal page or the main page, a master-detail's master and detail, a navigation page's current
-// page) get Appearing and IsPlatformEnabled, the ones gone get Disappearing.
+// main page, a master-detail's master and detail, a navigation page's current page) get Appearing
+// and IsPlatformEnabled, the ones gone get Disappearing.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,15 +17,13 @@ namespace Xamarin.Forms
             yield return page;
             var inner = page is MasterDetailPage md ? OnScreen(md.Master).Concat(OnScreen(md.Detail))
                 : page is NavigationPage nav ? OnScreen(nav.CurrentPage)
-                : page is MultiPage<Page> multi ? OnScreen(multi.CurrentPage)
                 : Enumerable.Empty<Page>();
             foreach (var p in inner) yield return p;
         }
 
         public static void Sync()
         {
-            var main = Application.Current?.MainPage;
-            var now = OnScreen(main?.Navigation.ModalStack.LastOrDefault() ?? main).ToList();
+            var now = OnScreen(Application.Current?.MainPage).ToList();
             foreach (var page in Enumerable.Reverse(shown).Except(now).ToList())
                 page.SendDisappearing();
             var appearing = now.Except(shown).ToList();

@@ -1,12 +1,11 @@
 // Stands in for Xamarin.Forms.Platform.Android (+ .AppCompat): the renderer base classes (a renderer
 // is a native view group that follows its Forms element: SetElement raises OnElementChanged, property
 // changes reach OnElementPropertyChanged, the native control is its child), the stock renderers the
-// app derives from with plain native controls that keep the element's values, Platform's renderer
+// app derives from, each with its plain native control, Platform's renderer
 // lookup through the ExportRenderer registrations, and the ToAndroid/ToPixels extensions.
 using System;
 using System.ComponentModel;
 using Android.Content;
-using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Xamarin.Forms.Internals;
@@ -48,11 +47,7 @@ namespace Xamarin.Forms.Platform.Android
 
     public class VisualElementRenderer<TElement> : ViewGroup, IVisualElementRenderer where TElement : VisualElement
     {
-        public VisualElementRenderer() : this(Forms.Context)
-        {
-        }
-
-        public VisualElementRenderer(Context context) : base(context)
+        public VisualElementRenderer() : base(Forms.Context)
         {
         }
 
@@ -98,19 +93,6 @@ namespace Xamarin.Forms.Platform.Android
         {
             base.OnElementChanged(e);
             if (Control == null) SetNativeControl(new TextView(Context));
-            if (e.NewElement != null) Update();
-        }
-
-        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            base.OnElementPropertyChanged(sender, e);
-            Update();
-        }
-
-        void Update()
-        {
-            Control.Text = Element.FormattedText?.ToString() ?? Element.Text;
-            Control.TextSize = (float)Element.FontSize;
         }
     }
 
@@ -120,20 +102,6 @@ namespace Xamarin.Forms.Platform.Android
         {
             base.OnElementChanged(e);
             if (Control == null) SetNativeControl(new EditText(Context));
-            if (e.NewElement != null) Update();
-        }
-
-        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            base.OnElementPropertyChanged(sender, e);
-            Update();
-        }
-
-        void Update()
-        {
-            Control.Text = Element.Text;
-            Control.Hint = Element.Placeholder;
-            Control.InputType = Element.IsPassword ? InputTypes.ClassText | InputTypes.TextVariationPassword : InputTypes.ClassText;
         }
     }
 
@@ -143,18 +111,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             base.OnElementChanged(e);
             if (Control == null) SetNativeControl(new global::Android.Widget.Button(Context));
-            if (e.NewElement != null) Control.Text = e.NewElement.Text;
         }
-
-        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            base.OnElementPropertyChanged(sender, e);
-            Control.Text = Element.Text;
-        }
-    }
-
-    public class FrameRenderer : VisualElementRenderer<Frame>
-    {
     }
 
     public static class ColorExtensions

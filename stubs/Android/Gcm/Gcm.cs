@@ -15,7 +15,6 @@ namespace Gcm.Client
         public const string INTENT_FROM_GCM_LIBRARY_RETRY = "com.google.android.gcm.intent.RETRY";
         public const string EXTRA_REGISTRATION_ID = "registration_id";
         public const string EXTRA_UNREGISTERED = "unregistered";
-        public const string EXTRA_ERROR = "error";
     }
 
     public static class GcmClient
@@ -55,8 +54,6 @@ namespace Gcm.Client
                 OnMessage(this, intent);
             else if (intent.Action != Constants.INTENT_FROM_GCM_REGISTRATION_CALLBACK)
                 return;
-            else if (intent.GetStringExtra(Constants.EXTRA_ERROR) is string error)
-                OnError(this, error);
             else if (intent.Extras.ContainsKey(Constants.EXTRA_UNREGISTERED))
                 OnUnRegistered(this, intent.GetStringExtra(Constants.EXTRA_UNREGISTERED));
             else

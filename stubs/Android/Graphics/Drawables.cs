@@ -19,7 +19,7 @@ namespace Android.Graphics.Drawables
             Color = color;
         }
 
-        public Color Color { get; set; }
+        public Color Color { get; }
     }
 
     public class StateListDrawable : Drawable

@@ -28,8 +28,6 @@ namespace Android.Graphics
         public int ToArgb() => (A << 24) | (R << 16) | (G << 8) | B;
 
         public static explicit operator int(Color color) => color.ToArgb();
-
-        public override string ToString() => $"#{A:x2}{R:x2}{G:x2}{B:x2}";
     }
 
     [Flags]
@@ -148,7 +146,7 @@ namespace Android.Graphics
 
         public class Direction : Java.Lang.Object
         {
-            public static readonly Direction Cw = new Direction(), Ccw = new Direction();
+            public static readonly Direction Cw = new Direction();
         }
     }
 
@@ -235,7 +233,7 @@ namespace Android.Graphics
                 Skia = skia;
             }
 
-            public static readonly CompressFormat Png = new CompressFormat(SKEncodedImageFormat.Png), Jpeg = new CompressFormat(SKEncodedImageFormat.Jpeg);
+            public static readonly CompressFormat Png = new CompressFormat(SKEncodedImageFormat.Png);
         }
     }
 

@@ -1,5 +1,5 @@
 // Stands in for Android.Util (Log writes to standard error as logcat would take it; DisplayMetrics
-// of a 1080x1920 phone at density 3), Android.Text's InputTypes, Android.Net's Uri and
+// of a phone at density 3), Android.Text's InputTypes, Android.Net's Uri and
 // Android.Media's RingtoneManager.
 using System;
 
@@ -11,9 +11,7 @@ namespace Android.Util
 
     public class DisplayMetrics : Java.Lang.Object
     {
-        public float Density { get; set; } = 3;
-        public int WidthPixels { get; set; } = 1080;
-        public int HeightPixels { get; set; } = 1920;
+        public float Density { get; } = 3;
     }
 
     public static class Log
@@ -37,7 +35,6 @@ namespace Android.Text
     public enum InputTypes
     {
         ClassText = 1,
-        TextVariationPassword = 0x80,
         TextFlagNoSuggestions = 0x80000
     }
 }
@@ -63,9 +60,7 @@ namespace Android.Media
 {
     public enum RingtoneType
     {
-        Ringtone = 1,
-        Notification = 2,
-        Alarm = 4
+        Notification = 2
     }
 
     public static class RingtoneManager

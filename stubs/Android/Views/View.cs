@@ -14,8 +14,7 @@ namespace Android.Views
     public enum LayerType
     {
         None,
-        Software,
-        Hardware
+        Hardware = 2
     }
 
     public class View : Java.Lang.Object
@@ -146,9 +145,7 @@ namespace Android.Views
             }
 
             public int LeftMargin { get; set; }
-            public int TopMargin { get; set; }
             public int RightMargin { get; set; }
-            public int BottomMargin { get; set; }
         }
     }
 }
@@ -159,8 +156,7 @@ namespace Android.Widget
 
     public enum Orientation
     {
-        Horizontal,
-        Vertical
+        Horizontal
     }
 
     public class LinearLayout : ViewGroup
@@ -178,8 +174,6 @@ namespace Android.Widget
         {
         }
 
-        public string Text { get; set; }
-        public string Hint { get; set; }
         public float TextSize { get; set; } = 14;
         public PaintFlags PaintFlags { get; set; } = PaintFlags.AntiAlias;
         public InputTypes InputType { get; set; } = InputTypes.ClassText;

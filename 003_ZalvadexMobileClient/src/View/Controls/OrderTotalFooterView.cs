@@ -42,10 +42,8 @@ namespace Zalvadex.Mobile.Client.View.Controls
         private void Update()
         {
             _price.Text = string.Format("{0:0.00} {1}", Price, AppResources.Currency);
-            // "часа" after a fraction and after 2, 3, 4 (not 12-14); "часов" otherwise.
-            var units = Duration % 10;
-            var few = Duration != decimal.Truncate(Duration) || units >= 2 && units <= 4 && (Duration % 100 < 12 || Duration % 100 > 14);
-            _duration.Text = string.Format("{0:0.#} {1}", Duration, few ? AppResources.HourLabelSingle : AppResources.HourLabelPlural);
+            // The hour label rule of the extras page: 5 or more hours take the plural.
+            _duration.Text = string.Format("{0:0.#} {1}", Duration, Duration >= 5 ? AppResources.HourLabelPlural : AppResources.HourLabelSingle);
         }
     }
 }

@@ -18,8 +18,6 @@ namespace Zalvadex.Mobile.Client.View.Order
         #region Private fields
 
         private bool _isOrderSelectedPageAppearing;
-        private Zalvadex.Mobile.Control.View.NoBorderEntry CheckCodePromoEntry;
-        private Button NextButton;
 
         #endregion
 
