@@ -24,9 +24,8 @@ namespace Zalvadex.Mobile.Client
             GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<ClientMenuPageViewModel>();
             GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<SignInPageViewModel>();
             GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<SignInVerificationPageViewModel>();
-            // ClientMenuPageViewModel is already registered a few lines above. Registering the
-            // same type a second time on SimpleIoc is expected to throw, so the order and count of
-            // these calls matter.
+            // ClientMenuPageViewModel is already registered a few lines above; SimpleIoc ignores a
+            // second registration of the same class, so this line changes nothing.
             GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<ClientMenuPageViewModel>();
             GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<MainPageViewModel>();
             GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<ClientPagesStack>();

@@ -82,7 +82,7 @@ namespace Zalvadex.Mobile.ApiServer
                     {
                         Customer customer = null;
                         if (signed && (customer = Auth(ctx)) == null)
-                            return Results.StatusCode(401);
+                            return Results.Text("Unauthorized", "text/plain", statusCode: 401);
                         return handler(ctx, customer, body);
                     }
                 });

@@ -110,6 +110,9 @@ namespace Zalvadex.Mobile.Client.Tests
             Assert.Equal("84", locator.Slots.CleaningPrice);
             Ui(() => locator.ExtraServices.DecrementService(windows));
             Assert.Equal("78", locator.ExtraServices.CleaningPrice);
+            Ui(() => { locator.ExtraServices.DecrementService(windows); locator.ExtraServices.DecrementService(windows); });
+            Assert.Equal("72", locator.ExtraServices.CleaningPrice);
+            Ui(() => locator.ExtraServices.IncrementService(windows));
             Assert.Equal("4", locator.Slots.CleaningDuration);
 
             // weekly: every unit price × 0.91, cut to tenths: 27.3 + 2 × 13.6 + 10.9 + 5.4
@@ -124,7 +127,8 @@ namespace Zalvadex.Mobile.Client.Tests
             locator.PagesStack.CreatePage += (s, e) => pages.Add(e.PageType);
             locator.PagesStack.PushPage(typeof(SignInPage));
             locator.PagesStack.PopPage();
-            Assert.Equal(new[] { typeof(SignInPage), typeof(View.Order.MainPage) }, pages);
+            locator.PagesStack.PopPage();
+            Assert.Equal(new[] { typeof(SignInPage), typeof(View.Order.MainPage), typeof(View.Order.MainPage) }, pages);
 
             Assert.True(Ui(() => locator.Menu.LogOut()));
             Assert.Null(ServiceApi.PrivateKey);

@@ -277,6 +277,7 @@ namespace Zalvadex.Mobile.Client.Tests
                 // edit: two rooms, weekly (× 0.85): 25.5 + 2 × 12.7 + 10.2 + 8.5
                 Click(Current, "EditOrder");
                 var edit = Assert.IsType<EditOrderViewModel>(Assert.IsType<MainPage>(Current).BindingContext);
+                Assert.Equal(new DateTimeOffset(start).ToUnixTimeMilliseconds(), edit.TimeSlots.SelectedTimeSlot.Executives.First().ScheduledOnUnixMs);
                 Ui(() => edit.MainService.RoomsCount = 2);
                 for (var i = 0; i < 4; i++)
                     Next(Current);
@@ -287,6 +288,9 @@ namespace Zalvadex.Mobile.Client.Tests
                 Assert.Equal(69.6m, order.PaymentPrice);
                 Assert.Equal(2, order.Tasks.Count(t => t.Service.Guid == edit.RoomsService.Guid));
                 Assert.Equal(start, order.DesiredStartTime.Value.ToLocalTime());
+                foreach (var task in order.Tasks)
+                    task.Service = details.Services.SelectMany(s => s.Children.Append(s)).Single(s => s.Guid == task.Service.Guid);
+                Assert.True(new OrderDetailsViewModel(order).IsFormVisible);
 
                 // cancel: "no" keeps the order, "yes" cancels it and shows the list
                 Open();
@@ -329,6 +333,12 @@ namespace Zalvadex.Mobile.Client.Tests
             Assert.Equal("Пётр", profile.FirstName);
             Assert.Equal(("Гродно", "12-1-46", "Гродненская обл."), (profile.Address.City.Name, profile.Address.Line1, profile.Address.Region.Name));
             Assert.False(save.IsEnabled);
+
+            // an address with only a house number loads with the other parts empty
+            Ui(() => ServiceApi.UpdateUserProfile(new CustomerCardInfoUpdate { Addresses = new[] { new AddressInfo { City = new CityInfo { Name = "Минск" }, Line1 = "7", Primary = true } } }));
+            Ui(() => Menu(app).Items[0].Command.Execute(null));
+            vm = (ProfileViewModel)Current.BindingContext;
+            Assert.Equal(new[] { "7", "", "" }, new[] { vm.House, vm.Flat, vm.Floor }.Select(f => f.Value));
         }
 
         [Fact]

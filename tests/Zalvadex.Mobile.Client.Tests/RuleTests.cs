@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 using Zalvadex.Mobile.Client.Helpers;
+using Zalvadex.Mobile.Client.ViewModel;
 using Zalvadex.Mobile.Client.ViewModel.Controls;
 using Zalvadex.Mobile.Contract;
 using Zalvadex.Mobile.Contract.Dto;
@@ -82,6 +83,7 @@ namespace Zalvadex.Mobile.Client.Tests
             Assert.True(Validation.ValidateNumber("45"));
             Assert.False(Validation.ValidateNumber(""));
             Assert.True(Validation.ValidateEmail("ivan.petrov@example.com"));
+            Assert.True(Validation.ValidateEmail("anna@mail.my-site.by") && CustomerProfileViewModel.ValidateEmail("anna@mail.my-site.by"));
             Assert.False(Validation.ValidateEmail("ivan.petrov@example"));
             Assert.True(Validation.ValidatePassword("secret1"));
             Assert.False(Validation.ValidatePassword(" "));

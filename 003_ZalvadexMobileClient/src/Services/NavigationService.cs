@@ -215,14 +215,21 @@ namespace Zalvadex.Mobile.Client.Services
 		}
 
 		/// <summary>
-		/// If func throws, the loading dialog stays open because the pop is never reached.
+		/// The loading dialog is closed even when func throws; the exception then goes on to the
+		/// caller.
 		/// </summary>
 		public async Task RunWithLoadingDialog(string message, Func<Task> func)
 		{
 			var loadingDialog = new LoadingDialog(message);
 			await PushRGPopup(loadingDialog);
-			await func();
-			await PopRGPopup();
+			try
+			{
+				await func();
+			}
+			finally
+			{
+				await PopRGPopup();
+			}
 		}
 
 		public async Task NavigateTo<TViewModel, TContentPage>(TViewModel vm)

@@ -29,8 +29,9 @@ namespace Zalvadex.Mobile.Client.ViewModel
 
         public void PopPage()
         {
-            // Popping the last entry empties the stack, so the Peek after it throws.
-            this._PagesStack.Pop();
+            // MainPage, at the bottom, is never popped, so going back from it shows it again.
+            if (this._PagesStack.Count > 1)
+                this._PagesStack.Pop();
             CreatePage(this, new CreatePageEventArgs(_PagesStack.Peek()));
         }
 

@@ -173,7 +173,7 @@ namespace Zalvadex.Mobile.Client.ViewModel
 
         public static bool ValidateEmail(string email)
         {
-            return Regex.IsMatch(email, "^.+@[a-zA-Z0-9]+\\.[a-zA-Z.]{2,5}$", RegexOptions.IgnoreCase);
+            return Regex.IsMatch(email, "^.+@[a-zA-Z0-9-]+(\\.[a-zA-Z0-9-]+)*\\.[a-zA-Z]{2,}$", RegexOptions.IgnoreCase);
         }
 
         public PaymentCardInfo[] Cards

@@ -118,11 +118,12 @@ namespace Zalvadex.Mobile.Client.ViewModel
         {
             if (!ExtraServicesDictionary.ContainsKey(service))
                 return;
+            // At a count of 0 nothing is removed, so the price and duration stay as they are.
             if (ExtraServicesDictionary[service] > 0)
+            {
                 ExtraServicesDictionary[service]--;
-            // Runs even when the count is already 0, so the price and duration still drop by one
-            // unit.
-            AddPriceAndDuration(-1, service);
+                AddPriceAndDuration(-1, service);
+            }
         }
 
         public void ClearServiceAmount(ServiceInfo service)

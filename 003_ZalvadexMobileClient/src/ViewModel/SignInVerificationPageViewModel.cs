@@ -63,9 +63,9 @@ namespace Zalvadex.Mobile.Client.ViewModel
             }
             else
             {
-                // Prefers the server's message; the generic activation-failed text is used only
-                // when no response came back, including after an exception.
-                ErrorMessage = result != null
+                // Prefers the server's message; the generic activation-failed text is used when
+                // there is none, including after an exception.
+                ErrorMessage = !string.IsNullOrEmpty(result?.ErrorMessage)
                     ? result.ErrorMessage
                     : AppResources.ActivationFailed;
                 IsLoggedIn = false;

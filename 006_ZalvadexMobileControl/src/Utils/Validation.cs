@@ -56,7 +56,7 @@ namespace Zalvadex.Mobile.Utils.Utils
         /// <summary>The rule CustomerProfileViewModel.ValidateEmail uses.</summary>
         public static bool ValidateEmail(string value)
         {
-            return value != null && Regex.IsMatch(value, "^.+@[a-zA-Z0-9]+\\.[a-zA-Z.]{2,5}$", RegexOptions.IgnoreCase);
+            return value != null && Regex.IsMatch(value, "^.+@[a-zA-Z0-9-]+(\\.[a-zA-Z0-9-]+)*\\.[a-zA-Z]{2,}$", RegexOptions.IgnoreCase);
         }
 
         /// <summary>A Belarus number 375XXXXXXXXX; separators such as "+375 (29) 123-45-67" shows are ignored.</summary>

@@ -93,19 +93,18 @@ namespace Zalvadex.Mobile.Client.Api.Service
 
                         var responseString = await responseMessage.Content.ReadAsStringAsync();
 
-                        var res = JsonConvert.DeserializeObject<TResult>(responseString);
-
                         if (responseMessage.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             // Credentials are cleared before the message is sent, so Unauthorized
-                            // subscribers already see no stored user.
+                            // subscribers already see no stored user. The body is parsed only after
+                            // this check, so a non-JSON error page cannot stop it.
                             await SignOut();
                             MessagingCenter.Send(Application.Current, GlobalMessages.Unauthorized);
                             return default(TResult);
                         }
                         else
                         {
-                            return res;
+                            return JsonConvert.DeserializeObject<TResult>(responseString);
                         }
                     }
                 });

@@ -38,11 +38,15 @@ namespace Zalvadex.Mobile.Client.View.Order
             this._isOrderSelectedPageAppearing = true; // use flag to make sure
             // that OnPageAppearing is handled only once
 
-            await ((BasePageViewModel)BindingContext).OnAppearing();
-
-            // Cleared only after the await, so any exception from OnAppearing leaves the flag set
-            // and blocks later loads.
-            this._isOrderSelectedPageAppearing = false;
+            // Cleared after the await, also when OnAppearing throws, so later loads still run.
+            try
+            {
+                await ((BasePageViewModel)BindingContext).OnAppearing();
+            }
+            finally
+            {
+                this._isOrderSelectedPageAppearing = false;
+            }
         }
 
         private async void OnPageDisappearing(object sender, EventArgs e)

@@ -514,10 +514,15 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
         protected virtual async Task NextCommand()
         {
             OnMove = true;
-            // If the route throws, OnMove stays true, and after that the Next command ignores
-            // every tap.
-            await Routing[State]();
-            OnMove = false;
+            // OnMove is cleared even if the route throws, so the Next command takes later taps.
+            try
+            {
+                await Routing[State]();
+            }
+            finally
+            {
+                OnMove = false;
+            }
             OnPropertyChanged(nameof(Next));
             OnPropertyChanged(nameof(IsValid));
         }

@@ -65,7 +65,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
 				new Models.ExecutiveSlotInfo
 				{
 					Guid = t.Executive.Guid,
-					ScheduledOnUnixMs = OrderDto.DesiredStartTime.Value.Millisecond,
+					ScheduledOnUnixMs = OrderDto.DesiredStartTime.Value.Subtract(new DateTime(1970, 1, 1)).TotalMilliseconds,
 					Services = OrderDto.Tasks.Select(s => new Models.ExecutiveSlotService
 					{
 						Guid = s.Service.Guid,

@@ -129,11 +129,11 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
 
 		/// <summary>
 		/// Building from a ready model skips the fetch in OnAppearing, because OrderDto is set here
-		/// and OnAppearing only loads when it is null.
+		/// and OnAppearing only loads when it is null; nothing is left loading, so the form shows.
 		/// </summary>
 		public OrderDetailsViewModel(OrderCardInfo model) : this()
 		{
-			Loading = true;
+			Loading = false;
 			InitFromDto(model);
 		}
 

@@ -367,10 +367,13 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
         /// <param name="item">Instance of <see cref="OrdersListItemViewModel"/> that is currently appeared</param>
         async void ItemAppearingHandler(object item)
         {
-            if (Orders.SelectMany(x => x)
+            // One load at a time and only while the server has more; the page follows from the
+            // orders loaded, so a page that failed is asked for again.
+            if (!Loading && Orders.SelectMany(x => x).Count() < TotalCount
+                && Orders.SelectMany(x => x)
                       .Last() == item)
             {
-                Page++;
+                Page = Orders.SelectMany(x => x).Count() / PageSize;
                 await LoadOrders();
             }
         }

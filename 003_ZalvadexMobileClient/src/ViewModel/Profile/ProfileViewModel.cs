@@ -334,17 +334,17 @@ namespace Zalvadex.Mobile.Client.ViewModel.Profile
             }
             if (Model.Address != null)
             {
-                City.SetValueWithoutDirty(Model.Address.City.Name);
-                Street.SetValueWithoutDirty(Model.Address.Street.Name);
+                City.SetValueWithoutDirty(Model.Address.City?.Name);
+                Street.SetValueWithoutDirty(Model.Address.Street?.Name);
                 // Line1 is expected as house-housing-flat and Line2 as entrance-floor, for example
-                // "12-3-45" and "2-5"; fewer parts throw IndexOutOfRange.
-                var addr1 = Model.Address.Line1.Split('-');
-                var addr2 = Model.Address.Line2.Split('-');
+                // "12-3-45" and "2-5"; a missing line or part leaves its fields empty.
+                var addr1 = (Model.Address.Line1 ?? string.Empty).Split('-');
+                var addr2 = (Model.Address.Line2 ?? string.Empty).Split('-');
                 House.SetValueWithoutDirty(addr1[0]);
-                Housing.SetValueWithoutDirty(addr1[1]);
-                Flat.SetValueWithoutDirty(addr1[2]);
+                Housing.SetValueWithoutDirty(addr1.ElementAtOrDefault(1) ?? string.Empty);
+                Flat.SetValueWithoutDirty(addr1.ElementAtOrDefault(2) ?? string.Empty);
                 Entrance.SetValueWithoutDirty(addr2[0]);
-                Floor.SetValueWithoutDirty(addr2[1]);
+                Floor.SetValueWithoutDirty(addr2.ElementAtOrDefault(1) ?? string.Empty);
             }
             OnPropertyChanged("IsValid");
         }
