@@ -108,6 +108,11 @@ namespace Zalvadex.Mobile.Client.Droid.Tests
             Ui(() => menu.LogOut.Execute(null));
             Assert.IsType<SignInPage>(app.MainPage);
             Assert.Empty(NotificationHub.Registrations);
+
+            // a token refresh reaching a process where Register has not run tags the kept user
+            SignIn();
+            Ui(() => Android.App.Application.Context.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_REGISTRATION_CALLBACK).PutExtra(Gcm.Client.Constants.EXTRA_REGISTRATION_ID, "refreshed")));
+            Assert.Equal(new[] { ServiceApi.UserGuid }, Assert.Single(NotificationHub.Registrations).Tags);
         }
 
         [Fact]
@@ -144,6 +149,10 @@ namespace Zalvadex.Mobile.Client.Droid.Tests
                 Assert.Equal(new[] { 3.5 }, changed);
                 rating.Value = 1;
                 Assert.Equal(1, native.Value);
+                var star = (Views.RatingViewItem)native.GetChildAt(0);
+                star.FillColor = new Android.Graphics.Color(255, 0, 0);
+                star.StrokeColor = new Android.Graphics.Color(0, 0, 255);
+                Assert.Equal(new Android.Graphics.Color(255, 0, 0), star.FillColor);
             });
 
             var navigationPage = new ClientNavigationPage(new ContentPage());

@@ -154,6 +154,7 @@ namespace Zalvadex.Mobile.Client.Droid.Renderer
         /// </summary>
         protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            base.OnElementPropertyChanged(sender, e);
             if (sender is RatingView)
             {
                 // A fresh mapping is made for each change, so the mapping must keep no state

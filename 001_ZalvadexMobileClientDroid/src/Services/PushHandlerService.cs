@@ -102,7 +102,9 @@ namespace Zalvadex.Mobile.Client.Droid.Services
 			}
 
 			List<string> allTags = new List<string>();
-			allTags.Add(UserGUID);
+			// In a process that GCM starts by itself (a token refresh, a reboot) Register has not
+			// run, so the signed-in user's id is read where sign-in kept it.
+			allTags.Add(UserGUID ?? new Zalvadex.Mobile.Client.Api.Service.ClientServiceApi().UserGuid);
 			var tags = allTags;
 
 			try

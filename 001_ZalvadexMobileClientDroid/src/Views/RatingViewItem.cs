@@ -164,6 +164,8 @@ namespace Zalvadex.Mobile.Client.Droid.Views
         public RatingViewItem(Context context, RatingView ratingView) : base(context)
         {
             this.ratingView = ratingView;
+            // Taken from the settings once, here; Refresh keeps a colour set later through FillColor.
+            fillColor = ratingView.RatingViewSettings.RatedFill;
             SetPadding(0, 0, 0, 0);
             InitialAppSettings();
         }
@@ -183,7 +185,6 @@ namespace Zalvadex.Mobile.Client.Droid.Views
         /// </summary>
         void InitialAppSettings()
         {
-            fillColor = ratingView.RatingViewSettings.RatedFill;
             starPaint = new Paint();
             path = new Path();
             starPaint.SetStyle(Paint.Style.Stroke);
@@ -220,9 +221,8 @@ namespace Zalvadex.Mobile.Client.Droid.Views
             // The bounds of the path set the size of both bitmaps. A width or height of zero would
             // make CreateBitmap throw, so Width1 and Height1 must stay positive.
             path.ComputeBounds(bounds, true);
-            // The mask bitmap is only replaced when both the width and the height differ from the
-            // last size. A change to just one side keeps the old bitmap.
-            if (starBitmap == null || (bounds.Width() > 0 && bounds.Height() > 0 && starcanvasWidth != bounds.Width() && starCanvasHeight != bounds.Height()))
+            // The mask bitmap is replaced when the width or the height differs from the last size.
+            if (starBitmap == null || (bounds.Width() > 0 && bounds.Height() > 0 && (starcanvasWidth != bounds.Width() || starCanvasHeight != bounds.Height())))
             {
                 starBitmap = Bitmap.CreateBitmap((int)bounds.Width(), (int)bounds.Height(), Bitmap.Config.Argb8888);
                 starcanvasWidth = bounds.Width();
@@ -295,6 +295,8 @@ namespace Zalvadex.Mobile.Client.Droid.Views
             // A stroke width of zero skips the outline completely.
             if (StrokeWidth > 0)
                 canvas.DrawPath(path, strokePaint);
+            // Closes the layer saved above, so the canvas's save stack is as it was.
+            canvas.Restore();
         }
 
         void Refresh()

@@ -185,6 +185,10 @@ namespace Android.Graphics
         }
 
         public int SaveLayer(float left, float top, float right, float bottom, Paint paint, int saveFlags) => 1;
+
+        public void Restore()
+        {
+        }
     }
 
     public class Bitmap : Java.Lang.Object
