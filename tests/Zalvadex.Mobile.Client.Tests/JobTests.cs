@@ -168,6 +168,8 @@ namespace Zalvadex.Mobile.Client.Tests
                 ServicesIds = new[] { baseService.Guid }
             }));
             Assert.NotEmpty(slots);
+            Assert.NotEmpty(Ui(() => api.GetFavoriteExutives(baseService.Guid, "Беларусь, Минск, Ленина & Маркса, 5#2", 3600000,
+                new System.DateTimeOffset(tomorrow.AddHours(8)).ToUnixTimeMilliseconds(), new System.DateTimeOffset(tomorrow.AddHours(22)).ToUnixTimeMilliseconds())));
             Assert.NotNull(Ui(() => api.GetAnyFavoriteExutive(baseService.Guid)));
         }
     }

@@ -251,7 +251,7 @@ namespace Zalvadex.Mobile.Client.Tests
         {
             SignIn();
             var app = StartApp();
-            var answers = new Queue<bool>(new[] { false, true });
+            var answers = new Queue<bool>(new[] { false, true, true });
             var subscriber = new object();
             MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (p, a) => a.SetResult(answers.Dequeue()));
             try
@@ -292,10 +292,15 @@ namespace Zalvadex.Mobile.Client.Tests
                     task.Service = details.Services.SelectMany(s => s.Children.Append(s)).Single(s => s.Guid == task.Service.Guid);
                 Assert.True(new OrderDetailsViewModel(order).IsFormVisible);
 
-                // cancel: "no" keeps the order, "yes" cancels it and shows the list
+                // cancel: "no" keeps the order, "yes" with the server away too, "yes" cancels it and shows the list
                 Open();
                 Click(Current, "CancelOrder");
                 Assert.IsType<OrderDetailsPage>(Current);
+                RestartServer(false);
+                Click(Current, "CancelOrder");
+                Assert.IsType<OrderDetailsPage>(Current);
+                Assert.Empty(PopupNavigation.PopupStack);
+                RestartServer();
                 Click(Current, "CancelOrder");
                 var list = Assert.IsType<OrdersListViewModel>(Current.BindingContext);
                 Assert.DoesNotContain(Items(list), i => i.Guid == ComingOrder);

@@ -174,7 +174,8 @@ namespace Zalvadex.Mobile.Api.Service
 
         /// <summary>
         /// Reports only success or failure through the HTTP status; the response body is never
-        /// read. A 401 signs the user out before false is returned.
+        /// read. A 401 signs the user out before false is returned, and a server that cannot be
+        /// reached gives false too.
         /// </summary>
         public async Task<bool> CancelOrder(string orderId)
         {
@@ -184,14 +185,22 @@ namespace Zalvadex.Mobile.Api.Service
                 AddAuthorizationHeader(request);
                 AddAcceptLanguageHeader(request);
 
-                var result = await client.SendAsync(request);
-
-                if ((int)result.StatusCode == 401)
+                try
                 {
-                    await SignOut();
-                }
+                    using (var result = await client.SendAsync(request))
+                    {
+                        if ((int)result.StatusCode == 401)
+                        {
+                            await SignOut();
+                        }
 
-                return result.IsSuccessStatusCode;
+                        return result.IsSuccessStatusCode;
+                    }
+                }
+                catch (HttpRequestException)
+                {
+                    return false;
+                }
             }
         }
 
@@ -313,10 +322,9 @@ namespace Zalvadex.Mobile.Api.Service
 
         public async Task<List<FavoriteExecutive>> GetFavoriteExutives(string categoryId, string address, long duration, long startTime, long endTime, string orderId = null, string executiveId = null)
         {
-            // Address and ids are inserted without URL encoding, so spaces or '&' in the address
-            // would split the query.
+            // The address is escaped, so a space, '&' or '#' in it stays inside its parameter.
             var request = string.Format("customers/{0}/categories/{1}/favorit-executives?address={2}&duration={3}&startTime={4}&endTime={5}", 
-                                        UserGuid, categoryId, address, duration, startTime, endTime);
+                                        UserGuid, categoryId, Uri.EscapeDataString(address ?? string.Empty), duration, startTime, endTime);
             // Excluding a worker and order only applies when both ids are given; if only one is
             // set, neither is sent.
             if(!string.IsNullOrEmpty(executiveId) && !string.IsNullOrEmpty(orderId))
