@@ -48,6 +48,8 @@ namespace Zalvadex.Mobile.Tests
         public void SearchStringDropsTheApartment()
         {
             Assert.Equal("Беларусь Минск ул. Ленина 12к1", Address("улица Ленина", "12-1-45", "3-5").ToSearchString());
+            Assert.Equal("Беларусь Минск ул. Ленина 12", Address("улица Ленина", "12--45", "3-5").ToSearchString());
+            Assert.Equal("Беларусь, Минск, улица Ленина, 12", Address("улица Ленина", "12--45", "3-5").ToSearchExecutivesString());
         }
     }
 

@@ -207,7 +207,7 @@ namespace Zalvadex.Mobile.Contract.Dto
             }
             else if (line1Fields?.Length > 1)
             {
-                line1String = line1Fields[0] + "к" + line1Fields[1];
+                line1String = line1Fields[0] + (string.IsNullOrEmpty(line1Fields[1]) ? "" : "к" + line1Fields[1]);
             }
             
             return
@@ -231,7 +231,7 @@ namespace Zalvadex.Mobile.Contract.Dto
             }
             else if (line1Fields?.Length > 1)
             {
-                line1String = line1Fields[0] + "к" + line1Fields[1];
+                line1String = line1Fields[0] + (string.IsNullOrEmpty(line1Fields[1]) ? "" : "к" + line1Fields[1]);
             }
             return string.Format("{0}, {1}, {2}, {3}", Country?.Name, City?.Name, Street?.Name, line1String);
         }
