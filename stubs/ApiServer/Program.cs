@@ -1,4 +1,4 @@
-// Stands in for the company's API server, the HTTP API that 002's AbstractClientService calls: a minimal API on
+// Stands in for the company's API server, the HTTP API that Zalvadex.Mobile.Api's AbstractClientService calls: a minimal API on
 // 127.0.0.1 that checks the Hawk signature of each signed request and keeps its state in memory (Store.cs, data.json).
 using System;
 using System.Collections.Concurrent;
