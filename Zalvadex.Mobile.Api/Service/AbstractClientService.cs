@@ -255,8 +255,8 @@ namespace Zalvadex.Mobile.Api.Service
             {
                 AddAuthorizationHeader(requestMessage);
                 AddAcceptLanguageHeader(requestMessage);
-                var serializeObject = JsonConvert.SerializeObject(seachExecutivesParams);
-                requestMessage.Content = new StringContent(serializeObject, Encoding.UTF8, "application/json");
+                var jsonString = JsonConvert.SerializeObject(seachExecutivesParams);
+                requestMessage.Content = new StringContent(jsonString, Encoding.UTF8, "application/json");
 
                 var responce = await InvokeWithErrorHandler<GetOrderExecutivesSlotsResponse>(requestMessage);
 

@@ -12,14 +12,14 @@ namespace Zalvadex.Mobile.Client.Droid.Helpers
     {
         public List<byte[]> SplitByteArrayImage(byte[] image, int partCount)
         {
-            var fullImage = new List<byte[]>();
+            var parts = new List<byte[]>();
             BitmapFactory.Options options = new BitmapFactory.Options();
 
             using (Bitmap imageBmp = BitmapFactory.DecodeByteArray(image, 0, image.Length, options))
             {
                 // Integer division: width 1000 with partCount 3 gives strips of 333, and the last
                 // pixel column is dropped.
-                int halfImageSize = imageBmp.Width / partCount;
+                int partWidth = imageBmp.Width / partCount;
 
                 for (int i = 0; i < partCount; i++)
                 {
@@ -27,18 +27,18 @@ namespace Zalvadex.Mobile.Client.Droid.Helpers
 
                     // Each strip spans the full height starting at its index times the strip
                     // width; the identity matrix leaves the pixels untransformed.
-                    using (Bitmap imageResult = Bitmap.CreateBitmap(imageBmp, halfImageSize * i, 0, halfImageSize, imageBmp.Height, matrix, true))
+                    using (Bitmap imageResult = Bitmap.CreateBitmap(imageBmp, partWidth * i, 0, partWidth, imageBmp.Height, matrix, true))
                     {
                         using (MemoryStream stream = new MemoryStream())
                         {
                             // PNG is lossless, so the quality value 100 has no effect on the
                             // output.
                             imageResult.Compress(Bitmap.CompressFormat.Png, 100, stream);
-                            fullImage.Add(stream.ToArray());
+                            parts.Add(stream.ToArray());
                         }
                     }
                 }
-                return fullImage;
+                return parts;
             }
         }
     }

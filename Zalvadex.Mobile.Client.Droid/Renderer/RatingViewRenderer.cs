@@ -19,14 +19,14 @@ namespace Zalvadex.Mobile.Client.Droid.Renderer
     {
         private RatingView formsRatingView;
         private Views.RatingView nativeRatingView;
-        private RatingViewMapping sfRatingMapping = new RatingViewMapping();
+        private RatingViewMapping ratingMapping = new RatingViewMapping();
 
         #region Methods
 
         /// <summary>
         /// get the names of all properties of the type using reflection
         /// </summary>
-        public static List<string> GetPropertiesChanged(Type type, object obj)
+        public static List<string> GetPropertyNames(Type type, object obj)
         {
             // Returns every public property name; obj is not read, so the list depends only on the
             // type.
@@ -135,13 +135,13 @@ namespace Zalvadex.Mobile.Client.Droid.Renderer
                 // A new native control is created per new element; the handler below stays
                 // attached to it.
                 nativeRatingView = new Views.RatingView(Forms.Context);
-                List<string> propertyNamesColl = GetPropertiesChanged(typeof(RatingView), formsRatingView);
+                List<string> propertyNamesColl = GetPropertyNames(typeof(RatingView), formsRatingView);
                 nativeRatingView.ValueChanged += nativeRating_ValueChanging;
                 // Every property is pushed once so the native control starts matching the shared
                 // control's current state.
                 foreach (var item in propertyNamesColl)
                 {
-                    sfRatingMapping.OnRatingPropertiesChanged(item, formsRatingView, nativeRatingView);
+                    ratingMapping.OnRatingPropertiesChanged(item, formsRatingView, nativeRatingView);
                 }
                 SetNativeControl(nativeRatingView);
                 propertyNamesColl.Clear();

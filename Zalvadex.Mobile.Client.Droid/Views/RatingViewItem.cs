@@ -167,7 +167,7 @@ namespace Zalvadex.Mobile.Client.Droid.Views
             // Taken from the settings once, here; Refresh keeps a colour set later through FillColor.
             fillColor = ratingView.RatingViewSettings.RatedFill;
             SetPadding(0, 0, 0, 0);
-            InitialAppSettings();
+            BuildStar();
         }
 
         public RatingViewItem(Context context, IAttributeSet attrs) : base(context, attrs)
@@ -183,7 +183,7 @@ namespace Zalvadex.Mobile.Client.Droid.Views
         /// Rebuilds the star path and mask canvas from Width1 and Height1. Property setters call
         /// this through Refresh, so every change to size or colour re-runs it in full.
         /// </summary>
-        void InitialAppSettings()
+        void BuildStar()
         {
             starPaint = new Paint();
             path = new Path();
@@ -301,7 +301,7 @@ namespace Zalvadex.Mobile.Client.Droid.Views
 
         void Refresh()
         {
-            InitialAppSettings();
+            BuildStar();
         }
     }
 }

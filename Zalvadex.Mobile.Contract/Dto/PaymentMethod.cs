@@ -6,7 +6,7 @@ namespace Zalvadex.Mobile.Contract.Dto
     public enum PaymentMethod : byte
     {
         //Оплата без наличных
-        Сashless = 1,
+        Cashless = 1,
         //Оплата наличными
         Cash = 2
     }

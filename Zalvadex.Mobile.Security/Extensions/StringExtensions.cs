@@ -19,13 +19,13 @@ namespace Zalvadex.Mobile.Security.Extensions
 
             var bytesString = Encoding.UTF8.GetBytes(self);
             // SHA-1 gives a 20-byte MAC, so the Base64 result is always 28 characters.
-            var resStream = new Byte[hmac.GetMacSize()];
+            var mac = new Byte[hmac.GetMacSize()];
 
             hmac.Init(new KeyParameter(bytesKey));
             hmac.BlockUpdate(bytesString, 0, bytesString.Length);
-            hmac.DoFinal(resStream, 0);
+            hmac.DoFinal(mac, 0);
 
-            var result = Convert.ToBase64String(resStream);
+            var result = Convert.ToBase64String(mac);
             return result;
         }
     }

@@ -21,8 +21,8 @@ namespace Zalvadex.Mobile.Client.ViewModel.FAQ
                 var assembly = GetType().GetTypeInfo().Assembly;
                 // The resource name is the assembly name, then "Resources.", then the file name
                 // taken from the localized resources, for example "App.Resources.terms.html".
-                using (var resStream = new StreamReader(assembly.GetManifestResourceStream(String.Format("{0}.Resources.{1}", assembly.GetName().Name, AppResources.TermsOfUseHtml))))
-                    source.Html = resStream.ReadToEnd();
+                using (var reader = new StreamReader(assembly.GetManifestResourceStream(String.Format("{0}.Resources.{1}", assembly.GetName().Name, AppResources.TermsOfUseHtml))))
+                    source.Html = reader.ReadToEnd();
 
                 return source;
             }

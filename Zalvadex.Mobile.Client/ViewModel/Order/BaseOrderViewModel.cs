@@ -44,7 +44,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
         private List<ServiceTree> _services;
         private decimal _writtenOffCustomerBalance;
         private SourceType _source = SourceType.Mobile;
-        private bool _poppedNotAttached;
+        private bool _poppedAttached;
 
         #endregion
 
@@ -107,10 +107,10 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
             await base.OnAppearing();
             // The Popped handler is attached only once. OnAppearing runs again every time the page
             // comes back, and without this flag the handler would be added again each time.
-            if (!PoppedNotAttached)
+            if (!PoppedAttached)
             {
                 ClientApp.Locator.NavigationService.Popped += NavigationService_Popped;
-                PoppedNotAttached = true;
+                PoppedAttached = true;
             }
         }
 
@@ -658,16 +658,16 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
 
         public virtual OrderStatus Status { get; }
 
-        private bool PoppedNotAttached
+        private bool PoppedAttached
         {
-            get { return _poppedNotAttached; }
+            get { return _poppedAttached; }
             set
             {
-                if (_poppedNotAttached == value)
+                if (_poppedAttached == value)
                     return;
 
-                _poppedNotAttached = value;
-                OnPropertyChanged(nameof(PoppedNotAttached));
+                _poppedAttached = value;
+                OnPropertyChanged(nameof(PoppedAttached));
             }
         }
     }

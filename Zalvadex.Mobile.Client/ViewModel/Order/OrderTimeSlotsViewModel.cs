@@ -86,14 +86,14 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
                 // These bounds subtract the zone's base offset rather than converting with
                 // ToUniversalTime, so during daylight saving they can differ by an hour from the
                 // bounds that LoadTimeSlots sends for the same day.
-                var favoriteExecutivesId = await ClientApp.Locator.ClientServiceApi.GetFavoriteExutives(CategoryId, SerializedAddress, Duration,
+                var availableFavoriteExecutives = await ClientApp.Locator.ClientServiceApi.GetFavoriteExutives(CategoryId, SerializedAddress, Duration,
                     (long)(startSearch - new DateTime(1970, 1, 1) - TimeZoneInfo.Local.BaseUtcOffset).TotalMilliseconds,
                     (long)(endSearch - new DateTime(1970, 1, 1) - TimeZoneInfo.Local.BaseUtcOffset).TotalMilliseconds,
                     OrderId, ExecutiveId);
 
                 Loading = false;
                 // Если избранные исполнители доступны
-                if (favoriteExecutivesId
+                if (availableFavoriteExecutives
                         .Select(e => e.Guid)
                         .Contains(SelectedTimeSlot?.Executives?.FirstOrDefault()?.Guid))
                 {
@@ -137,7 +137,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
             // left it (null after a date or favourite change).
             if (startSearch <= endSearch)
             {
-                var srarchExecutive = new OrdersSlotsBindingModel
+                var slotsRequest = new OrdersSlotsBindingModel
                 {
                     StartTimeIntervalUnixMs = (long)startSearch.ToUniversalTime().Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds,
                     EndTimeIntervalUnixMs = (long)endSearch.ToUniversalTime().Subtract(new DateTime(1970, 1, 1)).TotalMilliseconds,
@@ -146,7 +146,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
                     OrderId = OrderId,
                     ServicesIds = ServisesIds
                 };
-                var slots = await ClientApp.Locator.ClientServiceApi.FindOrderSlots(srarchExecutive);
+                var slots = await ClientApp.Locator.ClientServiceApi.FindOrderSlots(slotsRequest);
                 // A null or empty answer leaves the current TimeSlots and SelectedTimeSlot as they
                 // are and only clears Loading.
                 if (slots != null && slots.Any())

@@ -267,7 +267,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
         {
             // ToDictionary throws if two supported cities collapse to the same key after spaces
             // are removed.
-            var rawCityName = Constants.SupportedCities
+            var regionName = Constants.SupportedCities
                                        .ToDictionary(k => k.Key.Replace(" ", string.Empty)
                                                            .ToLower(),
                                                      k => k.Value)
@@ -293,7 +293,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
                 },
                 Region = new RegionInfo
                 {
-                    Name = rawCityName
+                    Name = regionName
                 },
                 Line1 = $"{value.House.Value}-{value.Housing.Value}-{value.Flat.Value}",
                 Line2 = $"{value.Entrance.Value}-{value.Floor.Value}",
@@ -325,13 +325,13 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
             if (address == null) return;
             City.SetValueWithoutDirty(address.City.Name);
             Street.SetValueWithoutDirty(address.Street.Name);
-            var h = address.Line1.Split('-');
-            var e = address.Line2.Split('-');
-            House.SetValueWithoutDirty(h[0]);
-            Housing.SetValueWithoutDirty(h[1]);
-            Flat.SetValueWithoutDirty(h[2]);
-            Entrance.SetValueWithoutDirty(e[0]);
-            Floor.SetValueWithoutDirty(e[1]);
+            var line1Parts = address.Line1.Split('-');
+            var line2Parts = address.Line2.Split('-');
+            House.SetValueWithoutDirty(line1Parts[0]);
+            Housing.SetValueWithoutDirty(line1Parts[1]);
+            Flat.SetValueWithoutDirty(line1Parts[2]);
+            Entrance.SetValueWithoutDirty(line2Parts[0]);
+            Floor.SetValueWithoutDirty(line2Parts[1]);
         }
 
         /// <summary>

@@ -553,7 +553,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
 		/// </summary>
 		string GenerateMainServicesInfo()
 		{
-			var names = "{0} {1} {2}, {3} {4}";
+			var format = "{0} {1} {2}, {3} {4}";
 			var parameters = new object[]
 			{
 				AppResources.FlatCleaning,
@@ -562,7 +562,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
 				BathsCount,
 				(BathsCount == 1 ? AppResources.BathsSingleGenitive : AppResources.BathsPluralGenitive).ToLowerInvariant(),
 			};
-			return string.Format(names, parameters);
+			return string.Format(format, parameters);
 		}
 
 		/// <summary>
@@ -571,33 +571,33 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
 		/// </summary>
 		string GenerateSubscriptionInfo()
 		{
-			var concrete = new System.Text.StringBuilder();
+			var builder = new System.Text.StringBuilder();
 
-			concrete.Append(AppResources.FlatCleaning);
-			concrete.Append(" ");
+			builder.Append(AppResources.FlatCleaning);
+			builder.Append(" ");
 			if (RepeateEvery == RepeateEvery.Once)
-				concrete.Append(AppResources.RepeateOnceFeminitive.ToLowerInvariant());
+				builder.Append(AppResources.RepeateOnceFeminitive.ToLowerInvariant());
 			else
 			{
-				concrete.Append(AppResources.One.ToLower());
-				concrete.Append(" ");
+				builder.Append(AppResources.One.ToLower());
+				builder.Append(" ");
 				switch (RepeateEvery)
 				{
 					case RepeateEvery.EveryWeek:
-						concrete.Append(AppResources.OncePerWeek.ToLowerInvariant());
+						builder.Append(AppResources.OncePerWeek.ToLowerInvariant());
 						break;
 					case RepeateEvery.Every2Weeks:
-						concrete.Append(AppResources.OncePer2Week.ToLowerInvariant());
+						builder.Append(AppResources.OncePer2Week.ToLowerInvariant());
 						break;
 					case RepeateEvery.EveryMonth:
-						concrete.Append(AppResources.OncePerMonth.ToLowerInvariant());
+						builder.Append(AppResources.OncePerMonth.ToLowerInvariant());
 						break;
 					default:
 						throw new System.ArgumentOutOfRangeException();
 				}
 			}
 
-			return concrete.ToString();
+			return builder.ToString();
 		}
 
 		/// <summary>

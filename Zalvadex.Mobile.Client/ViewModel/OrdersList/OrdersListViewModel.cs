@@ -24,7 +24,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
 
         public void Add(OrdersListItemViewModel item)
         {
-            var group = this.FirstOrDefault(x => x.IsSameTime(item.StartDate));
+            var group = this.FirstOrDefault(x => x.IsSameMonth(item.StartDate));
             if (group == null)
             {
                 // The list constructor works out the group's month and name from this single item.
@@ -94,16 +94,16 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
         public OrdersGroupViewModel(IEnumerable<OrdersListItemViewModel> collection)
             : base(collection)
         {
-           var l = collection.ToList().GroupBy(x=>new DateTime(x.StartDate.Year,x.StartDate.Month,1));
-            if (l.Count() == 1)
+           var monthGroups = collection.ToList().GroupBy(x=>new DateTime(x.StartDate.Year,x.StartDate.Month,1));
+            if (monthGroups.Count() == 1)
             {
-                MonthStart = new DateTime(l.First()
-                                           .Key.Year, l.First()
+                MonthStart = new DateTime(monthGroups.First()
+                                           .Key.Year, monthGroups.First()
                                                                  .Key.Month, 1);
                 Name = MonthStart.ToString("MMMM yyyy")
                                  .ToUpper();
             }
-            if (l.Count() > 1)
+            if (monthGroups.Count() > 1)
             {
                 throw new ArgumentException("Items should be started at the same month");
             }
@@ -124,7 +124,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
         /// <summary>
         /// Matches on year and month only, so the day and time of day are ignored.
         /// </summary>
-        internal bool IsSameTime(DateTime date)
+        internal bool IsSameMonth(DateTime date)
         {
             if (MonthStart.Year == date.Year)
             {
@@ -392,7 +392,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
         /// <summary>
         ///     Gets minimal level of orders status.
         /// </summary>
-        int GetMns()
+        int GetMinStatus()
         {
             switch (SelectedOrdersType)
             {
@@ -408,7 +408,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
         /// <summary>
         ///     Gets maximum level of orders status.
         /// </summary>
-        int GetMxs()
+        int GetMaxStatus()
         {
             switch (SelectedOrdersType)
             {
@@ -433,7 +433,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
                 Loading = true;
                 OnPropertyChanged(nameof(IsOrdersNotFound));
                 var result = await ClientApp.Locator.ClientServiceApi
-                                            .GetOrders(Page, GetMns(), GetMxs(), PageSize);
+                                            .GetOrders(Page, GetMinStatus(), GetMaxStatus(), PageSize);
                 if (result != null)
                 {
                     TotalCount = result.TotalCount ?? 0;
