@@ -159,7 +159,7 @@ namespace Zalvadex.Mobile.Client.Droid.Renderer
             {
                 // A fresh mapping is made for each change, so the mapping must keep no state
                 // between calls.
-                RatingViewMapping renderMapping = new RatingViewMapping() as RatingViewMapping;
+                RatingViewMapping renderMapping = new RatingViewMapping();
                 renderMapping.OnRatingPropertiesChanged(e.PropertyName, formsRatingView, nativeRatingView);
             }
 
@@ -205,7 +205,7 @@ namespace Zalvadex.Mobile.Client.Droid.Renderer
                 // Returns null when the method is missing and the exception itself when invocation
                 // throws, so callers cannot tell a thrown error from a returned value without
                 // checking its type.
-                return methodInfo != null ? methodInfo.Invoke(obj, args) : default(object);
+                return methodInfo != null ? methodInfo.Invoke(obj, args) : null;
             }
             catch (Exception ex)
             {

@@ -105,11 +105,10 @@ namespace Zalvadex.Mobile.Client.Droid.Services
 			// In a process that GCM starts by itself (a token refresh, a reboot) Register has not
 			// run, so the signed-in user's id is read where sign-in kept it.
 			allTags.Add(UserGUID ?? new Zalvadex.Mobile.Client.Api.Service.ClientServiceApi().UserGuid);
-			var tags = allTags;
 
 			try
 			{
-				hub.RegisterTemplate(registrationId, TemplateName, TemplateBody, tags.ToArray());
+				hub.RegisterTemplate(registrationId, TemplateName, TemplateBody, allTags.ToArray());
 			}
 			catch (Exception ex)
 			{
@@ -185,7 +184,7 @@ namespace Zalvadex.Mobile.Client.Droid.Services
 					.SetContentIntent(pendingIntent)
 					.SetContentTitle(title)
 					.SetContentText(text)
-					.SetSound(RingtoneManager.GetDefaultUri(RingtoneType.Notification));;
+					.SetSound(RingtoneManager.GetDefaultUri(RingtoneType.Notification));
 				// Lollipop and later use the "nicon_tr" drawable and older versions use "nicon",
 				// chosen by name at run time.
 				builder.SetSmallIcon(Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop ? Resources.GetIdentifier("nicon_tr", "drawable", context.PackageName) : Resources.GetIdentifier("nicon", "drawable", context.PackageName));

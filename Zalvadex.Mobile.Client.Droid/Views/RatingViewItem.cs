@@ -261,10 +261,8 @@ namespace Zalvadex.Mobile.Client.Droid.Views
             canvas.DrawPath(path, unRatedPaint);
             // A new, empty bitmap is made on every draw. When the item is not rated it stays
             // transparent, so only the unrated star shows.
-            Bitmap starPaintBitmap = Bitmap.CreateBitmap((int)bounds.Width(), (int)bounds.Height(), Bitmap.Config.Argb8888);
-            Bitmap backbitmap = starPaintBitmap;
-            backBitmap = starPaintBitmap;
-            Bitmap bitmap = backbitmap;
+            Bitmap bitmap = Bitmap.CreateBitmap((int)bounds.Width(), (int)bounds.Height(), Bitmap.Config.Argb8888);
+            backBitmap = bitmap;
             if (isRated)
             {
 

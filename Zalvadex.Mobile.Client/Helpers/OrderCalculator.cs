@@ -68,8 +68,7 @@ namespace Zalvadex.Mobile.Client.Helpers
 				}
 				else
 				{
-					var coef = (promocode?.Value ?? 0.0M)/100.0M;
-					discount = coef;
+					discount = (promocode?.Value ?? 0.0M)/100.0M;
 				}
 			}
 

@@ -118,9 +118,7 @@ namespace Zalvadex.Mobile.Contract.Dto
 
             // For example, Line1 "12-1-45" with Line2 "3-5" passes. An empty building field is
             // allowed.
-            var ret = isFull && fields1.Length == 3 && !string.IsNullOrWhiteSpace(fields1[0]) && !string.IsNullOrWhiteSpace(fields1[2]) && fields2.Length == 2;
-
-            return ret;
+            return isFull && fields1.Length == 3 && !string.IsNullOrWhiteSpace(fields1[0]) && !string.IsNullOrWhiteSpace(fields1[2]) && fields2.Length == 2;
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Zalvadex.Mobile.Contract.Dto
         /// Builds an order card from a server order response and returns null when the response is
         /// null. The instance it is called on is not read; the result is always a new object.
         /// </summary>
-        public OrderCardInfo FromResponse(Zalvadex.Mobile.Contract.Response.GetOrderResponse response)
+        public OrderCardInfo FromResponse(GetOrderResponse response)
         {
             if (response == null)
             {

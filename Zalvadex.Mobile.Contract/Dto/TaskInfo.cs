@@ -27,9 +27,7 @@ namespace Zalvadex.Mobile.Contract.Dto
                 if (!ScheduledOn.HasValue)
                     return null;
 
-                var date = ScheduledOn.Value;
-
-                return (long)date.MillisecondsSinceEpoch();
+                return (long)ScheduledOn.Value.MillisecondsSinceEpoch();
             }
             set
             {

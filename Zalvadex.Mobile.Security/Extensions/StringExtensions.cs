@@ -25,8 +25,7 @@ namespace Zalvadex.Mobile.Security.Extensions
             hmac.BlockUpdate(bytesString, 0, bytesString.Length);
             hmac.DoFinal(mac, 0);
 
-            var result = Convert.ToBase64String(mac);
-            return result;
+            return Convert.ToBase64String(mac);
         }
     }
 }

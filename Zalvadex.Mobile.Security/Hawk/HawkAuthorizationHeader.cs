@@ -18,8 +18,7 @@ namespace Zalvadex.Mobile.Security.Hawk
         public static string CalculateHash(HawkAuthenticationParams parameters, string privateKey)
         {
             // Any change to ToString changes every signature.
-            var signature = parameters.ToString().GetSignature(privateKey);
-            return signature;
+            return parameters.ToString().GetSignature(privateKey);
         }
     }
 }

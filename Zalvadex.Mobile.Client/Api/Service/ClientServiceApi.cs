@@ -39,9 +39,7 @@ namespace Zalvadex.Mobile.Client.Api.Service
 
             try
             {
-                var response = await this.Activation(guid, pincode);
-
-                result = response;
+                result = await this.Activation(guid, pincode);
 
                 if (result?.Code == ResponseCode.Successful)
                 {

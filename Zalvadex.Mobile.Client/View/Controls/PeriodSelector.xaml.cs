@@ -37,8 +37,6 @@ namespace Zalvadex.Mobile.Client.View.Controls
             get { return _selected; }
             set
             {
-                var ctrl = this;
-
                 // Setting the same value again, null included, returns early and raises no
                 // notifications.
                 if (Equals(_selected, value))
@@ -46,7 +44,7 @@ namespace Zalvadex.Mobile.Client.View.Controls
 
                 _selected = value;
 
-                ctrl.OnSelectedChanged();
+                OnSelectedChanged();
 
                 OnPropertyChanged();
             }
@@ -173,10 +171,10 @@ namespace Zalvadex.Mobile.Client.View.Controls
         /// </summary>
         public void OnSelectedChanged()
         {
-            OnceSelected = Selected.HasValue ? Selected.Value == RepeateEvery.Once : false;
-            Every2WeeksSelected = Selected.HasValue ? Selected.Value == RepeateEvery.Every2Weeks : false;
-            EveryWeekSelected = Selected.HasValue ? Selected.Value == RepeateEvery.EveryWeek : false;
-            EveryMonthSelected = Selected.HasValue ? Selected.Value == RepeateEvery.EveryMonth : false;
+            OnceSelected = Selected == RepeateEvery.Once;
+            Every2WeeksSelected = Selected == RepeateEvery.Every2Weeks;
+            EveryWeekSelected = Selected == RepeateEvery.EveryWeek;
+            EveryMonthSelected = Selected == RepeateEvery.EveryMonth;
         }
 
         void Selection(object parameter)

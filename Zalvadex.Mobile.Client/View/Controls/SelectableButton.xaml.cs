@@ -122,8 +122,7 @@ namespace Zalvadex.Mobile.Client.View.Controls
                 if (Value == null || ValueToCheck == null) return false;
                 // Equals compares by value, so boxed ints 3 and 3 match even though they are
                 // separate objects.
-                var t = Value.Equals(ValueToCheck) || Value == ValueToCheck;
-                return t;
+                return Value.Equals(ValueToCheck) || Value == ValueToCheck;
 
             }
         }

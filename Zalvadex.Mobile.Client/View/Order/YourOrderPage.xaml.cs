@@ -383,17 +383,17 @@ namespace Zalvadex.Mobile.Client.View.Order
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static string TranslateToUpper(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtensionToUpper { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtensionToUpper { Text = key }.ProvideValue(null);
         }
 
         private static object ApplicationResource(string key)
         {
-            return ((IMarkupExtension)new ApplicationResourceExtension { Key = key }).ProvideValue(null);
+            return new ApplicationResourceExtension { Key = key }.ProvideValue(null);
         }
 
         /// <summary>

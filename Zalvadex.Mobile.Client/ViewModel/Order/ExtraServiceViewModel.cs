@@ -116,7 +116,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
 		{
 			if (task != null)
 			{
-				Count = task.ServiceAmount.HasValue ? task.ServiceAmount.Value : 0;
+				Count = task.ServiceAmount ?? 0;
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
 					return true;
 				}
 				// A missing Countable counts as not countable, which always shows the image.
-				if (!(Countable.HasValue ? Countable.Value : false))
+				if (Countable != true)
 				{
 					return true;
 				}

@@ -669,19 +669,19 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrderDetails
             var keyService = model.Tasks?.FirstOrDefault(t => t.Service.Alias == Constants.VbrAddKeysAlias);
             var keyTime = keyService?.Service.MinTime;
             // Status is a flag set; any one of done, closed or canceled marks the order completed.
-            IsCompleted = ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.Completed)
-                || ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.Archived)
-                || ((OrderInfo)OrderDto).Status.HasFlag(OrderStatus.Cancelled);
+            IsCompleted = OrderDto.Status.HasFlag(OrderStatus.Completed)
+                || OrderDto.Status.HasFlag(OrderStatus.Archived)
+                || OrderDto.Status.HasFlag(OrderStatus.Cancelled);
 
-		    var isMonthDone = ((OrderInfo) OrderDto).Status.HasFlag(OrderStatus.Inprogress);
+		    var isMonthDone = OrderDto.Status.HasFlag(OrderStatus.Inprogress);
 
 			TotalPrice = model.PaymentPrice > decimal.Zero ? model.PaymentPrice : decimal.Zero;
 			// Only for a single executor is the end time moved earlier by the key time; for
 			// example, an end at 15:00 with a key time of 0.5 becomes 14:30. Without a keys task
 			// the shift is zero.
 			OrderDto.DesiredEndTime = OrderDto.ExecutorCount != 1
-				? ((OrderInfo)OrderDto).DesiredEndTime
-				: ((OrderInfo)OrderDto).DesiredEndTime?.AddHours((double)(keyTime ?? decimal.Zero) * -1);
+				? OrderDto.DesiredEndTime
+				: OrderDto.DesiredEndTime?.AddHours((double)(keyTime ?? decimal.Zero) * -1);
 
 			// Duration in hours is taken after the key-time shift, so with one executor it does
 			// not include key pickup.
