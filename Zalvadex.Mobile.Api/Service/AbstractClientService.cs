@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -189,7 +190,7 @@ namespace Zalvadex.Mobile.Api.Service
                 {
                     using (var result = await client.SendAsync(request))
                     {
-                        if ((int)result.StatusCode == 401)
+                        if (result.StatusCode == HttpStatusCode.Unauthorized)
                         {
                             await SignOut();
                         }

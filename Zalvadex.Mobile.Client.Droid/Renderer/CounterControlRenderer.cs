@@ -23,7 +23,7 @@ namespace Zalvadex.Mobile.Client.Droid.Renderer
 
             var item = Element as CounterControl;
             // Before API 21 (Lollipop), the control is told to apply its label fix.
-            item.SetLabelFix((int)Build.VERSION.SdkInt < 21);           
+            item.SetLabelFix(Build.VERSION.SdkInt < BuildVersionCodes.Lollipop);           
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace Zalvadex.Mobile.Client.Droid.Renderer
         {
             // From API 21 the outline is stroked on top of the base drawing; earlier it is filled
             // underneath so the base content covers its centre.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 base.Draw(canvas);
                 this.DrawOutline(canvas, canvas.Width, canvas.Height, Element.CornerRadius);
@@ -36,7 +36,7 @@ namespace Zalvadex.Mobile.Client.Droid.Renderer
             using (var paint = new Paint { AntiAlias = true })
             using (var path = new Path())
             using (var direction = Path.Direction.Cw)
-            using (var drawingStyle = (int)Android.OS.Build.VERSION.SdkInt >= 21 ? Paint.Style.Stroke : Paint.Style.Fill)
+            using (var drawingStyle = Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop ? Paint.Style.Stroke : Paint.Style.Fill)
             using (var rectangle = new RectF(0, 0, width, height))
             {
                 // CornerRadius is in device-independent units and is converted to pixels for the

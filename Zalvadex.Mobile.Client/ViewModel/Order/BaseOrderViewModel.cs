@@ -77,7 +77,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
 
             // On iOS, coming back from the background re-runs OnAppearing through the resume
             // message.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
                 MessagingCenter.Subscribe<Application>(this, GlobalMessages.OnResume, async sender =>
                     await OnAppearing());
         }
@@ -425,7 +425,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
                 // rounded turbo time; under six with no turbo means one cleaner. This getter also
                 // sets ExecutorsCount, so any binding that reads TotalTime updates the cleaner
                 // count.
-                if (IsTurbo || total >= 6)
+                if (IsTurbo || total >= OrderCalculator.HoursForTwoExecutors)
                 {
                     ExecutorsCount = 2;
                     return OrderCalculator.RoundTurboTime(total);
@@ -446,7 +446,7 @@ namespace Zalvadex.Mobile.Client.ViewModel.Order
 
                 // Same threshold and side effect as TotalTime. Below the threshold it returns
                 // TotalTime, which computes the total a second time.
-                if (IsTurbo || total >= 6)
+                if (IsTurbo || total >= OrderCalculator.HoursForTwoExecutors)
                 {
                     ExecutorsCount = 2;
                     return OrderCalculator.RoundTurboTime(total);

@@ -397,9 +397,9 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
             switch (SelectedOrdersType)
             {
                 case OrdersListType.Current:
-                    return 1;
+                    return (int)OrderStatus.Pending;
                 case OrdersListType.Finished:
-                    return 5;
+                    return (int)OrderStatus.Completed;
                 default:
                     return -1;
             }
@@ -413,9 +413,9 @@ namespace Zalvadex.Mobile.Client.ViewModel.OrdersList
             switch (SelectedOrdersType)
             {
                 case OrdersListType.Current:
-                    return 4;
+                    return (int)OrderStatus.Inprogress;
                 case OrdersListType.Finished:
-                    return 7;
+                    return (int)OrderStatus.Archived;
                 default:
                     return -1;
             }
