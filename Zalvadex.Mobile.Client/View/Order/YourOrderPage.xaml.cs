@@ -9,7 +9,6 @@ using Zalvadex.Mobile.Control.Converter;
 using Zalvadex.Mobile.Control.MarkupExtension;
 using XamEffects;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Zalvadex.Mobile.Client.View.Order
 {
